@@ -1,0 +1,22 @@
+using ru.evrevex.logic;
+
+/// <summary>
+/// Routes the statistics widget setup; results go to the active logic.
+/// </summary>
+public class PPStatisticsAssigner : AssignerBase, IAssigner
+{
+	protected override void HandleOnGlobalEvent(object sender, LogicEventArgs args)
+    {
+		switch (args.EventName)
+		{
+			case "on_set_statistics_widgets":
+				Do ("SetWidgets", args.Args);
+				break;
+		}
+	}
+	
+	protected override void HandleOnResult(object sender, LogicEventArgs args)
+    {
+        SendActiveLogic(args.EventName, args.Args);
+    }
+}
