@@ -9,6 +9,7 @@ public class AddFriendWidget : Widget
 
     public AddFriendWidget()
     {
+        OnRefreshed += delegate (object[] a) { };
     }
 
     /// <summary>

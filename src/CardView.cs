@@ -41,7 +41,7 @@ public class CardView : MonoBehaviour
     private Vector3 endSize;
 
     //Alpha changer
-    [Range(0f, 1f)]
+    [UnityEngine.Range(0f, 1f)]
     public float timeShowing;
     private float currentAlpha;
     public event MainGameController.DChanged OnTransitionEnd;

@@ -5,6 +5,7 @@ using DG.Tweening;
 using ru.evrevex.spades;
 using ru.evrevex.spades.core;
 using ru.evrevex.spades.models;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Deal state: starts a new round, waits for the dealt hands, then shows the player's cards and

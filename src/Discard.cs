@@ -4,6 +4,7 @@ using System.Linq;
 using ru.evrevex.spades;
 using ru.evrevex.spades.core;
 using ru.evrevex.spades.models;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Discard state: the current player discards a card, optionally knocking, then play passes to

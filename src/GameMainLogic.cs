@@ -109,7 +109,7 @@ public class GameMainLogic : MonoBehaviour {
         Debug.Log(((MainGameController)Controller).MainGameMode);
         // Save only when a game exists, it is single-player, and the controller is in single mode.
         // The casts assume the controller is a MainGameController.
-        if ((((MainGameController)Controller).game != null && ((MainGameController)Controller).game.gameType == GameType.SINGLE) &&
+        if ((((MainGameController)Controller).game != null && ((MainGameController)Controller).game.gameType == GameTypes.SINGLE) &&
             ((MainGameController)Controller).MainGameMode == MainGameController.GameMode.Single)
         {
             Debug.Log(" >>> ");
@@ -123,7 +123,7 @@ public class GameMainLogic : MonoBehaviour {
         Debug.Log(((MainGameController)Controller).MainGameMode);
         // Saves only on entering pause, not on resume. On mobile, pausing can be the last callback
         // before the process ends, so quitting alone is not relied on.
-        if (isPaused && (((MainGameController)Controller).game != null && ((MainGameController)Controller).game.gameType == GameType.SINGLE) &&
+        if (isPaused && (((MainGameController)Controller).game != null && ((MainGameController)Controller).game.gameType == GameTypes.SINGLE) &&
             ((MainGameController)Controller).MainGameMode == MainGameController.GameMode.Single)
         {
             Debug.Log(" >>> ");

@@ -201,23 +201,21 @@ public class ScoreboardController : GameComponentBase, IGameComponent
 			// melds.
 			this.handAreas[1].SetLayoffCards(this.knockResponse.layoff_cards);
 			this.layoff.SetContainersSize(this.handAreas[0].meldsAreaView.containers);
-			this.layoff.Show(new object[]
-			{
+			this.layoff.Show(
 				this.knockResponse.layoff_cards,
 				this.handAreas[1].deadwoodView.GetLayoffCards(this.knockResponse.layoff_cards),
 				this.knockResponse.player1_melds
-			});
+			);
 		}
 		else if (this.knockResponse.knocker_id == 2)
 		{
 			this.handAreas[0].SetLayoffCards(this.knockResponse.layoff_cards);
 			this.layoff.SetContainersSize(this.handAreas[1].meldsAreaView.containers);
-			this.layoff.Show(new object[]
-			{
+			this.layoff.Show(
 				this.knockResponse.layoff_cards,
 				this.handAreas[0].deadwoodView.GetLayoffCards(this.knockResponse.layoff_cards),
 				this.knockResponse.player2_melds
-			});
+			);
 		}
 	}
 

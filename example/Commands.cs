@@ -1,0 +1,148 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using ru.evrevex.logic;
+
+namespace Example
+{
+	/// <summary>
+	/// Prints every global event numbered, and runs typed lines as the scene's buttons and
+	/// animations would: "Type.Method arg..." on the scene's component of that type, a bare name to
+	/// the active logic as an assigner hands it on. "#N.i" is argument i of printed event N.
+	/// </summary>
+	public class Commands
+	{
+		private readonly TextWriter output;
+		public readonly List<LogicEventArgs> Events = new List<LogicEventArgs>();
+		public ILogicControllerAdvanced Controller { get; private set; }
+
+		public Commands(TextWriter output)
+		{
+			this.output = output;
+		}
+
+		public void Attach(ILogicControllerAdvanced controller)
+		{
+			Controller = controller;
+			controller.OnGlobalEvent += (sender, args) => {
+				Events.Add(args);
+				output.WriteLine("#" + Events.Count + " " + args.EventName + " " + string.Join(" ", args.Args.Select(Show)));
+			};
+		}
+
+		public void Execute(string line)
+		{
+			var words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+			{
+				return;
+			}
+			try
+			{
+				var args = words.Skip(1).Select(Parse).ToArray();
+				var dot = words[0].IndexOf('.');
+				if (dot > 0)
+				{
+					Call(words[0].Substring(0, dot), words[0].Substring(dot + 1), args);
+				}
+				else if (Controller == null || Controller.Active == null)
+				{
+					output.WriteLine("! no active logic for " + words[0]);
+				}
+				else
+				{
+					Controller.Active.Do(words[0], args);
+				}
+			}
+			catch (Exception e)
+			{
+				output.WriteLine("! " + words[0] + ": " + (e.InnerException ?? e).Message);
+			}
+		}
+
+		void Call(string typeName, string method, object[] args)
+		{
+			var type = typeof(GameMainLogic).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
+			var target = type == null ? null : UnityEngine.Object.FindObjectOfType(type);
+			if (target == null)
+			{
+				output.WriteLine("! no " + typeName + " in the scene");
+				return;
+			}
+			var info = type.GetMethods().FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
+			if (info == null)
+			{
+				output.WriteLine("! no " + typeName + "." + method + " taking " + args.Length);
+				return;
+			}
+			var parameters = info.GetParameters();
+			info.Invoke(target, args.Select((a, i) => Convert(a, parameters[i].ParameterType)).ToArray());
+		}
+
+		static object Convert(object value, Type type)
+		{
+			if (value == null || type.IsInstanceOfType(value))
+			{
+				return value;
+			}
+			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+		}
+
+		object Parse(string word)
+		{
+			int i;
+			float f;
+			if (word.StartsWith("#"))
+			{
+				var path = word.Substring(1).Split('.').Select(int.Parse).ToArray();
+				object value = Events[path[0] - 1].Args;
+				foreach (var index in path.Skip(1))
+				{
+					value = ((IList)value)[index];
+				}
+				return value;
+			}
+			if (int.TryParse(word, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
+			{
+				return i;
+			}
+			if (float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
+			{
+				return f;
+			}
+			if (word == "true" || word == "false")
+			{
+				return word == "true";
+			}
+			return word;
+		}
+
+		/// <summary>Values as the event carries them; arrays and lists in brackets.</summary>
+		public static string Show(object value)
+		{
+			if (value == null)
+			{
+				return "null";
+			}
+			if (value is string)
+			{
+				return (string)value;
+			}
+			if (value is IDictionary)
+			{
+				var map = (IDictionary)value;
+				return "{" + string.Join(", ", map.Keys.Cast<object>().Select(k => Show(k) + ": " + Show(map[k]))) + "}";
+			}
+			if (value is IEnumerable)
+			{
+				return "[" + string.Join(", ", ((IEnumerable)value).Cast<object>().Select(Show)) + "]";
+			}
+			return System.Convert.ToString(value, CultureInfo.InvariantCulture);
+		}
+	}
+}

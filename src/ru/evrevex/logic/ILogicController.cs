@@ -1,0 +1,9 @@
+namespace ru.evrevex.logic
+{
+	public interface ILogicController
+	{
+		ILogic Active { get; }
+
+		void SetActiveLogic(ILogic logic, params object[] args);
+	}
+}

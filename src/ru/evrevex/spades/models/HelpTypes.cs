@@ -1,0 +1,14 @@
+namespace ru.evrevex.spades.models
+{
+	public enum HelpTypes
+	{
+		TEXT,
+		SIMPLE_TEXT,
+		MARKER_TEXT,
+		HEADER,
+		REWARD,
+		TABLE,
+		SPACING,
+		BOTTOM
+	}
+}

@@ -1,0 +1,9 @@
+namespace ru.evrevex.spades.models
+{
+	public interface IAchievementItem
+	{
+		string Name { get; set; }
+
+		object[] GetParams();
+	}
+}

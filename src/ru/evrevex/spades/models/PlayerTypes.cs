@@ -1,0 +1,10 @@
+namespace ru.evrevex.spades.models
+{
+	public enum PlayerTypes
+	{
+		SELF,
+		AI,
+		ONLINE,
+		OFFLINE
+	}
+}

@@ -1,0 +1,4 @@
+namespace ru.evrevex.utils
+{
+	public delegate void DArrayItem<T>(T item);
+}

@@ -1,0 +1,4 @@
+namespace ru.evrevex.utils
+{
+	public delegate T DArrayItemOut<T>(T item);
+}

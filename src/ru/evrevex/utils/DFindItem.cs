@@ -1,0 +1,4 @@
+namespace ru.evrevex.utils
+{
+	public delegate bool DFindItem<T>(T item);
+}
