@@ -26,37 +26,81 @@ namespace Example
 
 		static void BuildLoader()
 		{
-			Add<FBController>(new GameObject("FBApi"));
-			Add<SceneLoaderController>(new GameObject("SceneLoader"));
+			var fb = Object("FBApi");
+			Add<FBController>(fb);
+			var loader = Object("SceneLoader");
+			Add<SceneLoaderController>(loader);
+			Activate(fb, loader);
 		}
 
 		static void BuildGame(Commands commands)
 		{
-			var main = new GameObject("GameMainLogic");
+			var main = Object("GameMainLogic");
 			// MainSettings comes first, as GameMainLogic reads it in its Awake.
-			Add<MainSettings>(main, settings => settings.googleAnalytics = Add<GoogleAnalyticsV4>(new GameObject("GA")));
-			commands.Attach(Add<GameMainLogic>(main, logic => logic.gameProducer = "Evrevex Inc.").Controller);
+			Add<MainSettings>(main, settings => settings.googleAnalytics = Add<GoogleAnalyticsV4>(Object("GA")));
+			Add<GameMainLogic>(main, logic => logic.gameProducer = "Evrevex Inc.");
 
-			Add<AFApiController>(new GameObject("AFApi"));
+			var afapi = Object("AFApi");
+			Add<AFApiController>(afapi);
+
+			var photon = Object("Photon");
+			Add<PunClient>(photon);
+			Add<PhotonMultiplayerController>(photon);
+			Add<PhotonMultiplayerAssigner>(photon);
+
+			var oneSignal = Object("OneSignal");
+			Add<OneSignalController>(oneSignal);
+			Add<OneSignalAssigner>(oneSignal);
+
+			var ads = Object("UnityAds");
+			Add<UnityAdsController>(ads);
+			Add<InterstitialAssigner>(ads);
+
+			var sounds = Object("Sounds");
+			Add<SoundsController>(sounds);
+
+			var shop = Object("Shop");
+			Add<ShopView>(shop);
+			Add<ShopAssigner>(shop);
+
+			var social = Object("SocialOptions");
+			Add<SocialOptionsController>(social);
+			Add<OptionsAssigner>(social);
+			Add<FBAssigner>(social);
+
+			Activate(main, main.GetComponent<MainSettings>().googleAnalytics.gameObject, afapi, photon, oneSignal, ads, sounds, shop, social);
+			commands.Attach(main.GetComponent<GameMainLogic>().Controller);
+		}
+
+		/// <summary>A scene object, inactive until the scene is built, as a scene file loads it.</summary>
+		static GameObject Object(string name)
+		{
+			var owner = new GameObject(name);
+			owner.SetActive(false);
+			return owner;
+		}
+
+		/// <summary>Wakes the scene's objects in order, each with its components' fields set.</summary>
+		static void Activate(params GameObject[] owners)
+		{
+			foreach (var owner in owners)
+			{
+				owner.SetActive(true);
+			}
 		}
 
 		/// <summary>
-		/// Adds a component with its fields set before its Awake, as a scene's are: the setup's,
+		/// Adds a component to an inactive object, its fields set before its Awake: the setup's,
 		/// then blank objects in the UI fields still unset.
 		/// </summary>
 		public static T Add<T>(GameObject owner, Action<T> setup = null) where T : Component
 		{
-			return (T)Add(owner, typeof(T), 1, component => { if (setup != null) setup((T)component); });
-		}
-
-		static Component Add(GameObject owner, Type type, int depth, Action<Component> setup)
-		{
-			var active = owner.activeSelf;
-			owner.SetActive(false);
-			var component = owner.AddComponent(type);
-			setup(component);
-			Fill(component, depth);
-			owner.SetActive(active);
+			var component = owner.AddComponent<T>();
+			if (setup != null)
+			{
+				setup(component);
+			}
+			Fill(component, 1);
 			return component;
 		}
 
@@ -79,7 +123,10 @@ namespace Example
 				}
 				else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && depth > 0)
 				{
-					field.SetValue(component, Add(new GameObject(field.Name), type, depth - 1, blank => { }));
+					var blank = Object(field.Name);
+					Fill(blank.AddComponent(type), depth - 1);
+					blank.SetActive(true);
+					field.SetValue(component, blank.GetComponent(type));
 				}
 			}
 		}
