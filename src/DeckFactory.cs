@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Decks of card ids in the form Card parses: rank then suit, e.g. "AH", "10S", "QD".
+/// Decks of card ids in the form Card parses: rank then suit letter (c, d, h, s), e.g. "Ah", "10s", "Qd".
 /// </summary>
 public static class DeckFactory
 {
 	private static readonly string[] ranks = { "A", "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K" };
-	private static readonly string[] suits = { "C", "D", "H", "S" };
+	private static readonly string[] suits = { "c", "d", "h", "s" };
 
 	/// <summary>
 	/// The 52 cards, unshuffled.

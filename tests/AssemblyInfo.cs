@@ -1,0 +1,2 @@
+// The stand-in engine and PlayerPrefs are static: tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
