@@ -103,7 +103,7 @@ namespace Example
 				object value = Events[path[0] - 1].Args;
 				foreach (var index in path.Skip(1))
 				{
-					value = ((IList)value)[index];
+					value = ((IEnumerable)value).Cast<object>().ElementAt(index);
 				}
 				return value;
 			}
@@ -132,6 +132,11 @@ namespace Example
 			if (value is string)
 			{
 				return (string)value;
+			}
+			// A LitJson value (a store receipt) implements IDictionary even when it holds no object.
+			if (value is LitJson.JsonData)
+			{
+				return ((LitJson.JsonData)value).ToJson();
 			}
 			if (value is IDictionary)
 			{

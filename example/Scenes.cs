@@ -57,7 +57,7 @@ namespace Example
 			Add<InterstitialAssigner>(ads);
 
 			var sounds = Object("Sounds");
-			Add<SoundsController>(sounds);
+			Add<SoundsController>(sounds, s => { s.sounds = new[] { sounds.AddComponent<AudioSource>() }; s.musics = new[] { sounds.AddComponent<AudioSource>() }; });
 
 			var shop = Object("Shop");
 			Add<ShopView>(shop);
@@ -66,9 +66,12 @@ namespace Example
 			var social = Object("SocialOptions");
 			Add<SocialOptionsController>(social);
 			Add<OptionsAssigner>(social);
-			Add<FBAssigner>(social);
+			// FBAssigner's own view is not created: OptionsAssigner already hands SocialOptionsController
+			// the invites and requests, which a second assigner on it would send twice.
+			var fbAssigner = Object("FBAssigner");
+			Add<FBAssigner>(fbAssigner);
 
-			Activate(main, main.GetComponent<MainSettings>().googleAnalytics.gameObject, afapi, photon, oneSignal, ads, sounds, shop, social);
+			Activate(main, main.GetComponent<MainSettings>().googleAnalytics.gameObject, afapi, photon, oneSignal, ads, sounds, shop, social, fbAssigner);
 			commands.Attach(main.GetComponent<GameMainLogic>().Controller);
 		}
 

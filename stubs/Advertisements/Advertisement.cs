@@ -1,6 +1,13 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): a plain ad service that is always ready,
-// "shows" the ad by logging it, and answers Finished on the next engine frame.
+// "shows" the ad by logging it, and answers Finished on a following engine frame. A video shown with
+// a gamerSid is a rewarded one: as the service's server-to-server callback does, it first tells the
+// game's server (the HTTP API at GINRUMMY_HOST:GINRUMMY_PORT, default 127.0.0.1:3000; JSON-RPC
+// "ad_reward" with the sid) that the video was watched.
 using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine.Advertisements
 {
@@ -14,6 +21,8 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
+		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
 		public static bool IsReady()
 		{
 			return true;
@@ -26,10 +35,38 @@ namespace UnityEngine.Advertisements
 
 		public static void Show(string placementId, ShowOptions showOptions)
 		{
-			Debug.Log("[ads] showing " + placementId + (showOptions != null && showOptions.gamerSid != null ? " sid " + showOptions.gamerSid : string.Empty));
+			string sid = showOptions != null ? showOptions.gamerSid : null;
+			Debug.Log("[ads] showing " + placementId + (sid != null ? " sid " + sid : string.Empty));
 			Action<ShowResult> callback = showOptions != null ? showOptions.resultCallback : null;
-			if (callback != null)
-				Engine.Post(() => callback(ShowResult.Finished));
+			Action finished = () => {
+				if (callback != null)
+					Engine.Post(() => callback(ShowResult.Finished));
+			};
+			if (sid == null)
+				finished();
+			else
+				Redeem(placementId, sid).ContinueWith(_ => finished());
+		}
+
+		static async Task Redeem(string placementId, string sid)
+		{
+			string url = "http://" + (Environment.GetEnvironmentVariable("GINRUMMY_HOST") ?? "127.0.0.1") + ":"
+				+ (Environment.GetEnvironmentVariable("GINRUMMY_PORT") ?? "3000") + "/";
+			var body = new JObject {
+				{ "jsonrpc", "2.0" }, { "method", "ad_reward" }, { "id", 1 },
+				{ "params", new JObject { { "sid", sid }, { "placement", placementId } } }
+			};
+			try
+			{
+				using (var response = await http.PostAsync(url, new StringContent(body.ToString(), Encoding.UTF8, "application/json")))
+				{
+					response.EnsureSuccessStatusCode();
+				}
+			}
+			catch (Exception e)
+			{
+				Debug.LogWarning("[ads] reward callback for " + sid + " failed: " + e.Message);
+			}
 		}
 	}
 }

@@ -73,16 +73,24 @@ namespace GameServer
 				reply = new JObject { { "jsonrpc", "2.0" }, { "id", null }, { "error", new JObject { { "code", -32700 }, { "message", e.Message } } } };
 			}
 			var bytes = Encoding.UTF8.GetBytes(reply.ToString(Newtonsoft.Json.Formatting.None));
-			context.Response.ContentType = "application/json";
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			try
+			{
+				context.Response.ContentType = "application/json";
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+			catch (Exception)
+			{
+				// The server stopped or the client went away meanwhile.
+			}
 		}
 
 		public JObject Call(string method, JObject p)
 		{
 			var cmd = (string)p["cmd"];
 			var player = store.Find((string)p["uid"]);
-			if (method != "lobby_info" && player == null)
+			// The ad service's callback names the player by its sid.
+			if (method != "lobby_info" && method != "ad_reward" && player == null)
 			{
 				return Error(cmd, "Unknown player");
 			}
@@ -92,6 +100,16 @@ namespace GameServer
 					return Init(p);
 				case "leaderboard_around":
 					return Leaderboard.Answer(store, player, cmd, p);
+				case "unbind":
+					return Social.Unbind(player);
+				case "get_bonus":
+					return Bonus.Get(store, player);
+				case "send_receipt":
+					return Shop.Receipt(store, player, p);
+				case "show_offer":
+					return Shop.ShowOffer(player);
+				case "ad_reward":
+					return Ads.Redeem(store, p);
 				default:
 					throw new Exception("Method not found: " + method);
 			}

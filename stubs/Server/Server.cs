@@ -19,7 +19,7 @@ namespace GameServer
 			HttpPort = httpPort == 0 ? FreePort() : httpPort;
 			PhotonPort = photonPort == 0 ? FreePort() : photonPort;
 			http = new HttpApi(Store, HttpPort);
-			Photon = new Photon.PhotonServer(address, PhotonPort, new Photon.NoGamePlugin());
+			Photon = new Photon.PhotonServer(address, PhotonPort, new Game.GamePlugin(Store));
 		}
 
 		public void Start()

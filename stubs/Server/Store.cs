@@ -21,7 +21,8 @@ namespace GameServer
 		public int NewFriends;
 		public int CompletedCollections;
 		public bool AdEnable = true;
-		public int Offer = -1;
+		// A new player gets the first-time offer (0); show_offer clears it.
+		public int Offer = 0;
 		public readonly List<ScoreEntry> Scores = new List<ScoreEntry>();
 		public readonly HashSet<int> Friends = new HashSet<int>();
 
