@@ -103,7 +103,9 @@ namespace Example
 				object value = Events[path[0] - 1].Args;
 				foreach (var index in path.Skip(1))
 				{
-					value = ((IEnumerable)value).Cast<object>().ElementAt(index);
+					// A game's collection that is no list hands out its k-th item by GetItem(k).
+					value = value is IEnumerable ? ((IEnumerable)value).Cast<object>().ElementAt(index)
+						: value.GetType().GetMethod("GetItem", new[] { typeof(int) }).Invoke(value, new object[] { index });
 				}
 				return value;
 			}

@@ -94,7 +94,7 @@ public class Collections : SpadesUnityLogicAdvanced
                             // The share image is the banner URL with "_fb.jpg" in place of ".jpg".
                             var imageUrl = ((CollectionsMail)model).BannerUrl.Replace(".jpg", "_fb.jpg");
 
-                            ParentAdvanced.DoGlobalEvent(this, "on_fb_app_share", title, description, imageUrl);
+                            ParentAdvanced.DoGlobalEvent(this, "on_fb_app_share", string.Empty, title, description, imageUrl);
                         }
 
                         break;

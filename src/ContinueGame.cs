@@ -98,7 +98,10 @@ public class ContinueGame : SpadesUnityLogicAdvanced
                 break;
 
             case "Knocking":
-                Controller.SetActiveLogic("Knocking");
+                // The saved game already holds this round's scores, so the saved knock is shown
+                // again rather than scored a second time.
+                Controller.knockResponseQueue.Enqueue(Controller.LoadLastknockResponse());
+                Controller.SetActiveLogic("Knocking", "sync");
                 break;
         }
     }

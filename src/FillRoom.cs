@@ -12,6 +12,7 @@ public class FillRoom : SpadesUnityLogicAdvanced {
 
   public override void OnEnter(params object[] args) {
     afterReconnect = false;
+    Controller.LogicName = "FillRoom";
     if (Controller.tables.currentGame != null) {
       MainSettings.GA.LogScreen("Online " + Controller.tables.currentGame.Id);
     }
@@ -25,7 +26,7 @@ public class FillRoom : SpadesUnityLogicAdvanced {
         case "sync":
           // On "sync" re-entry with a full room, the ready request is sent again straight away,
           // and the "game is starting" prompt is suppressed.
-          if (PhotonNetwork.room.playerCount == 4) { afterReconnect = true; Controller.photonRequestQueue.Enqueue(new PlayerReadyRequestCmd(Controller)); }
+          if (PhotonNetwork.room.playerCount == 2) { afterReconnect = true; Controller.photonRequestQueue.Enqueue(new PlayerReadyRequestCmd(Controller)); }
           break;
         default: break;
       }

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 /// <summary>
 /// The moves this client sent in the current game, numbered in the room's move sequence that the
 /// server counts too. lastCmdId is the number the next move gets: Add gives it to the move and
-/// counts on; an opponent's move (its server sequence s) sets it to s + 1; a sync sets it to one
-/// past the server's last processed number, and moves numbered above that number are sent again.
+/// counts on; this client's own move coming back from the server (its sequence s) sets it to
+/// s + 1; a sync sets it to one past the server's last processed number, and moves numbered above
+/// that number are sent again.
 /// </summary>
 public class RequestCmdCollection {
 	public int lastCmdId;

@@ -39,7 +39,7 @@ public class RestartGame : SpadesUnityLogicAdvanced
         Controller.photonResponseQueue.Clear();
 
         DoGlobalEvent("on_refresh_score_info", 0, 0);
-        Controller.DoGlobalEvent("on_set_player_deadwood", "??");
+        Controller.DoGlobalEvent(this, "on_set_player_deadwood", "??");
         DoGlobalEvent("on_clear_discard");
         DoGlobalEvent("on_refresh_deck");
 		DoGlobalEvent("on_refresh_hand");

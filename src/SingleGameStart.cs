@@ -55,6 +55,9 @@ public class SingleGameStart : SpadesUnityLogicAdvanced
         ParentAdvanced.DoGlobalEvent(this, "on_refresh_player_panel", 1, Controller.selfPlayer.Name, "self");
         Controller.DoGlobalEvent(this, "on_set_player_deadwood", "??");
         ParentAdvanced.DoGlobalEvent(this, "on_deck_generate");
+        // The moves that Draw, Discard and Knocking queue for Photon are drained (and, out of a
+        // room, dropped) as they come, instead of piling up ahead of a later online game.
+        ParentAdvanced.DoGlobalEvent(this, "on_photon_controller_init", Controller);
         // In this logic gameType is always SINGLE, so the last argument is always false.
         ParentAdvanced.DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f, Controller.game.gameType == GameTypes.ONLINE ? true : false);
         ParentAdvanced.DoGlobalEvent(this, "on_ingame_time_bonus_hide");
@@ -96,10 +99,11 @@ public class SingleGameStart : SpadesUnityLogicAdvanced
         {
             case "end_deck_generate":
                 {
-                    // A saved logic name means an earlier game can be resumed, so the player is
-                    // asked first, through the system message panel. Its buttons come back through
-                    // Btn. With no saved name the game deals straight away.
-                    if (Controller.LogicName.Length > 0)
+                    // A saved logic name and a saved game (written only on pause, quit and leave)
+                    // mean an earlier game can be resumed, so the player is asked first, through
+                    // the system message panel. Its buttons come back through Btn. Otherwise the
+                    // game deals straight away.
+                    if (Controller.LogicName.Length > 0 && Controller.LoadSingleGame_GAME() != null)
                     {
                         ParentAdvanced.DoGlobalEvent(this, "on_show_system_message_panel", "start_single_game", "system_message_header_1", "system_message_text_1");
                     }

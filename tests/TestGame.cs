@@ -22,6 +22,8 @@ namespace Tests
 		public TestGame(bool withServer = true)
 		{
 			Engine.Reset();
+			// A static event outlives the scene: the last game's controller would take the events.
+			PhotonNetwork.OnEventCall = null;
 			Debug.Enabled = false;
 			Environment.SetEnvironmentVariable("GINRUMMY_PREFS", prefs);
 			PlayerPrefs.Reload();

@@ -110,6 +110,11 @@ namespace GameServer
 					return Shop.ShowOffer(player);
 				case "ad_reward":
 					return Ads.Redeem(store, p);
+				case "player_info": return Profiles.PlayerInfo(store, player, p);
+				case "friend_request": return Profiles.FriendRequest(store, player, p);
+				case "remove_gift": return Profiles.RemoveGift(player, p);
+				case "request_item": return Profiles.RequestItem(store, player, p);
+				case "send_mail_item": return Profiles.SendMailItem(store, player, p);
 				default:
 					throw new Exception("Method not found: " + method);
 			}

@@ -17,20 +17,66 @@ namespace GameServer
 		public string AccId = string.Empty;
 		public DateTime? LastBonus;
 		public int BonusLevel;
-		public int NewMails;
-		public int NewFriends;
-		public int CompletedCollections;
+		/// <summary>The lobby's notifications: new mails (system, friend requests), new friends,
+		/// completed collections not claimed yet.</summary>
+		public int NewMails { get { return Mails.Count(m => m.Kind <= MailRecord.FriendRequest && m.New); } }
+		public int NewFriends { get { return NewFriendIds.Count; } }
+		public int CompletedCollections { get { return Mails.Count(m => m.Kind == MailRecord.Completed); } }
 		public bool AdEnable = true;
 		// A new player gets the first-time offer (0); show_offer clears it.
 		public int Offer = 0;
 		public readonly List<ScoreEntry> Scores = new List<ScoreEntry>();
 		public readonly HashSet<int> Friends = new HashSet<int>();
+		public readonly HashSet<int> NewFriendIds = new HashSet<int>();
+		public readonly HashSet<int> Blacklist = new HashSet<int>();
+		public readonly List<MailRecord> Mails = new List<MailRecord>();
+		/// <summary>Collection items by id "collection_item".</summary>
+		public readonly Dictionary<string, ItemRecord> Items = new Dictionary<string, ItemRecord>();
+		/// <summary>Collections completed (each completes once).</summary>
+		public readonly HashSet<int> DoneCollections = new HashSet<int>();
+		public readonly List<GiftRecord> Gifts = new List<GiftRecord>();
+		/// <summary>Online games' statistics and rings.</summary>
+		public readonly Game.OnlineRecord Online = new Game.OnlineRecord();
+		/// <summary>Since when the in-game time bonus runs.</summary>
+		public DateTime? TimeBonusFrom;
 
 		/// <summary>Points won since a time, on one ring (table) or, for null, on all.</summary>
 		public int ScoreSince(DateTime from, string ring)
 		{
 			return Scores.Where(s => s.Time >= from && (ring == null || s.Ring == ring)).Sum(s => s.Points);
 		}
+	}
+
+	/// <summary>A mail; Kind is the msg_id the game reads.</summary>
+	public class MailRecord
+	{
+		public const int System = 0, FriendRequest = 1, ItemRequest = 2, Item = 3, Completed = 4;
+		public int Id;
+		public int Kind;
+		/// <summary>The other player's id (0 for a system mail).</summary>
+		public int From;
+		/// <summary>A friend request this player sent.</summary>
+		public bool Self;
+		/// <summary>System mails: title, text, banner, action; collection mails: the item id or
+		/// collection index in Title, the banner url in Text.</summary>
+		public string Title = string.Empty, Text = string.Empty, Banner = string.Empty, ActionData = string.Empty;
+		public int Action;
+		public bool New = true;
+	}
+
+	public class ItemRecord
+	{
+		public int Count;
+		public int Progress;
+	}
+
+	public class GiftRecord
+	{
+		public int Id;
+		/// <summary>The gift's id in the catalogue, "category_item".</summary>
+		public string Name;
+		public string Sender;
+		public DateTime In, Out;
 	}
 
 	public class ScoreEntry
@@ -47,6 +93,13 @@ namespace GameServer
 		private readonly Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>();
 		public readonly object Lock = new object();
 		public Func<DateTime> Now = () => DateTime.UtcNow;
+		private int lastId;
+
+		/// <summary>A new id for a mail or a gift.</summary>
+		public int NextId()
+		{
+			return ++lastId;
+		}
 
 		public IEnumerable<PlayerRecord> Players { get { return players.Values; } }
 

@@ -111,6 +111,7 @@ namespace GameServer.Game
 				case 12:
 					server.SendEvent(room, new[] { actor.Number }, 12, match.Snapshot(actor.Number));
 					break;
+				default: SocialOps.OnEvent(this, server, room, actor, code, content); break;
 			}
 			return true;
 		}
@@ -123,7 +124,7 @@ namespace GameServer.Game
 				case 100:
 					LobbyInfo(server, peer);
 					break;
-				// 101-109 (friends, invites, mail, rewards): not answered yet.
+				default: SocialOps.OnCustomOp(this, server, peer, subcode, args); break;
 			}
 		}
 

@@ -97,7 +97,7 @@ namespace GameServer.Game
 				{ "id", player.Id }, { "username", player.Username }, { "avatar", player.Avatar },
 				{ "balance1", player.Balance }, { "balance2", 0 }, { "exp", player.Exp },
 				{ "stats", Stats() }, { "rewards", Rewards() },
-				{ "gifts", new Hashtable[0] }, { "collectionItems", new Hashtable[0] },
+				{ "gifts", Profiles.Gifts(player) }, { "collectionItems", Profiles.Items(player) },
 			};
 		}
 	}

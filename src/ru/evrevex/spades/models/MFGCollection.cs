@@ -26,17 +26,18 @@ namespace ru.evrevex.spades.models
             : base()
         {
             this.models = new List<IMFGModel>();
-            // Empty handlers keep the events non-null for Invoke.
-            this.OnAdded = (MainGameController.DChanged)System.Delegate.Combine(this.OnAdded, new MainGameController.DChanged((object[] args) =>
+            // Empty handlers keep the events non-null for Invoke; += goes through the accessors, so
+            // they land in a subclass's overriding events too.
+            this.OnAdded += new MainGameController.DChanged((object[] args) =>
             {
             }
 
-            ));
-            this.OnRemoved = (MainGameController.DChanged)System.Delegate.Combine(this.OnRemoved, new MainGameController.DChanged((object[] args) =>
+            );
+            this.OnRemoved += new MainGameController.DChanged((object[] args) =>
             {
             }
 
-            ));
+            );
         }
 
         public virtual void Add(LitJson.JsonData data)

@@ -67,13 +67,13 @@ namespace ru.evrevex.spades.models
 		}
 
 		/// <summary>
-		/// args[1] is the mail id and args[2] the not-read flag; any non-zero flag is sent as 1.
+		/// args[0] is the not-read flag and args[1] the mail id; a mail read is acked with 1.
 		/// </summary>
 		void HandleOnChangedNotRead (object[] args)
 		{
 			Debug.Log("OnChangedNotRead");
 			int val = 0;
-			if((int)args[2] != 0)
+			if(!(bool)args[0])
 			{
 				val = 1;
 			}
