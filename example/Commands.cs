@@ -54,6 +54,11 @@ namespace Example
 				{
 					output.WriteLine("! no active logic for " + words[0]);
 				}
+				else if (words[0].EndsWith(":"))
+				{
+					// "name: arg..." hands the arguments on flat, as some assigners do.
+					Controller.Active.Do(new object[] { words[0].TrimEnd(':') }.Concat(args).ToArray());
+				}
 				else
 				{
 					Controller.Active.Do(words[0], args);
@@ -97,15 +102,17 @@ namespace Example
 		{
 			int i;
 			float f;
+			if (word.Length > 1 && word.StartsWith("\"") && word.EndsWith("\""))
+			{
+				return word.Substring(1, word.Length - 2);
+			}
 			if (word.StartsWith("#"))
 			{
 				var path = word.Substring(1).Split('.').Select(int.Parse).ToArray();
 				object value = Events[path[0] - 1].Args;
 				foreach (var index in path.Skip(1))
 				{
-					// A game's collection that is no list hands out its k-th item by GetItem(k).
-					value = value is IEnumerable ? ((IEnumerable)value).Cast<object>().ElementAt(index)
-						: value.GetType().GetMethod("GetItem", new[] { typeof(int) }).Invoke(value, new object[] { index });
+					value = Element(value, index);
 				}
 				return value;
 			}
@@ -122,6 +129,25 @@ namespace Example
 				return word == "true";
 			}
 			return word;
+		}
+
+		/// <summary>
+		/// The k-th element of a list; a game's collection that is none hands it out by GetItem(k)
+		/// or from the list it holds (MFGCollection.Models).
+		/// </summary>
+		static object Element(object value, int index)
+		{
+			if (value is IEnumerable)
+			{
+				return ((IEnumerable)value).Cast<object>().ElementAt(index);
+			}
+			var getItem = value.GetType().GetMethod("GetItem", new[] { typeof(int) });
+			if (getItem != null)
+			{
+				return getItem.Invoke(value, new object[] { index });
+			}
+			var list = value.GetType().GetProperties().First(p => typeof(IList).IsAssignableFrom(p.PropertyType));
+			return ((IList)list.GetValue(value))[index];
 		}
 
 		/// <summary>Values as the event carries them; arrays and lists in brackets.</summary>

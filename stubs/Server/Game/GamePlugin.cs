@@ -6,6 +6,8 @@ using System.Linq;
 using System.Threading;
 using ExitGames.Client.Photon;
 using GameServer.Photon;
+using ru.evrevex.spades.helpers;
+using ru.evrevex.spades.models;
 
 namespace GameServer.Game
 {
@@ -23,6 +25,8 @@ namespace GameServer.Game
 		public TimeSpan ContinueTimeout = TimeSpan.FromSeconds(25);
 		/// <summary>A move for a player who left the game.</summary>
 		public TimeSpan ComputerDelay = TimeSpan.FromSeconds(1.5);
+		/// <summary>Every deal's cards: the game's own shuffle (a test may fix them).</summary>
+		public Func<DealResponse> Dealer = () => new SpadesActions().Deal();
 
 		readonly Dictionary<string, OnlineRecord> records = new Dictionary<string, OnlineRecord>();
 		Timer timer;

@@ -117,7 +117,7 @@ namespace GameServer.Game
 		{
 			dealIndex++;
 			int dealer = dealIndex % 2 == 0 ? 1 : 2;
-			DealResponse deal = new SpadesActions().Deal();
+			DealResponse deal = plugin.Dealer();
 			hands = deal.hands;
 			stock = deal.deck;
 			discardPile = deal.discard;
