@@ -38,6 +38,7 @@ public class NetworkingPeer
 	/// <summary>The room to go back to by ReconnectAndRejoin.</summary>
 	string lastRoomName;
 	Connection connection;
+	PhotonHandler handler;
 
 	internal NetworkingPeer()
 	{
@@ -63,6 +64,12 @@ public class NetworkingPeer
 	internal bool Connect(string address, string rejoinRoom)
 	{
 		if (connection != null) return false;
+		if (handler == null)
+		{
+			var mono = new GameObject("PhotonMono");
+			UnityEngine.Object.DontDestroyOnLoad(mono);
+			handler = mono.AddComponent<PhotonHandler>();
+		}
 		State = ClientState.ConnectingToMasterserver;
 		connectionState = ConnectionState.Connecting;
 		try
@@ -94,6 +101,21 @@ public class NetworkingPeer
 		State = ClientState.Disconnected;
 		connectionState = ConnectionState.Disconnected;
 		Post(() => SendMonoMessage("OnDisconnectedFromPhoton"));
+	}
+
+	/// <summary>The app is gone: the connection closes unannounced and the client is as a new app finds it.</summary>
+	internal void Forget()
+	{
+		if (connection != null) connection.Close();
+		connection = null;
+		room = null;
+		lastRoomName = null;
+		localPlayer = new PhotonPlayer(true, -1, null);
+		lobby = TypedLobby.Default;
+		authValues = null;
+		State = ClientState.PeerCreated;
+		connectionState = ConnectionState.Disconnected;
+		PhotonNetwork.OnEventCall = null;
 	}
 
 	internal bool ReconnectAndRejoin()
