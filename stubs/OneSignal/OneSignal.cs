@@ -1,10 +1,15 @@
 // Stand-in for the OneSignal Unity SDK (class OneSignal and its notification types), as OneSignalClass
-// and Lobby use it. No push service: the player id is derived from the device id, and notifications
-// reach the handlers only through Deliver, which the stand-in's transport calls.
+// and Lobby use it. The player id is derived from the device id. The push service's part is played by
+// the game's stand-in server: after EndInit a background thread fetches this player's notifications
+// every second (JSON-RPC "onesignal_poll" with player_id, to GINRUMMY_HOST:GINRUMMY_PORT, default
+// 127.0.0.1:3000) and hands each to Deliver as arrived while the app is in focus.
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 public class OneSignal
@@ -48,10 +53,20 @@ public class OneSignal
 		{
 			builder = this;
 			Debug.Log("[onesignal] initialized");
+			lock (http)
+			{
+				if (poller == null)
+				{
+					poller = new Thread(Poll) { IsBackground = true, Name = "OneSignal stand-in" };
+					poller.Start();
+				}
+			}
 		}
 	}
 
 	private static UnityBuilder builder;
+	private static Thread poller;
+	private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
 	public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
 	{
@@ -69,11 +84,45 @@ public class OneSignal
 		}
 	}
 
+	/// <summary>The id needs no registration here, so the callback runs at once; no push token.</summary>
 	public static void IdsAvailable(IdsAvailableCallback callback)
 	{
-		string id = PlayerId;
-		// No push service, so there is no push token.
-		Engine.Post(() => callback(id, null));
+		callback(PlayerId, null);
+	}
+
+	// The settings are read on every poll: a test's next game may use another server.
+	private static void Poll()
+	{
+		while (true)
+		{
+			Thread.Sleep(1000);
+			string url = "http://" + (Environment.GetEnvironmentVariable("GINRUMMY_HOST") ?? "127.0.0.1") + ":"
+				+ (Environment.GetEnvironmentVariable("GINRUMMY_PORT") ?? "3000") + "/";
+			var body = new JObject {
+				{ "jsonrpc", "2.0" }, { "method", "onesignal_poll" }, { "id", 1 },
+				{ "params", new JObject { { "player_id", PlayerId } } }
+			};
+			JToken notifications;
+			try
+			{
+				using (var response = http.PostAsync(url, new StringContent(body.ToString(), Encoding.UTF8, "application/json")).Result)
+					notifications = JObject.Parse(response.Content.ReadAsStringAsync().Result).SelectToken("result.notifications");
+			}
+			catch (Exception)
+			{
+				// No server at the moment: try again later.
+				continue;
+			}
+			if (notifications == null)
+				continue;
+			foreach (JToken n in notifications)
+			{
+				var data = new Dictionary<string, object>();
+				foreach (JProperty p in ((JObject)n["data"]).Properties())
+					data[p.Name] = p.Value.ToObject<object>();
+				Deliver((string)n["message"], data, false);
+			}
+		}
 	}
 
 	public static void RegisterForPushNotifications()

@@ -89,8 +89,8 @@ namespace GameServer
 		{
 			var cmd = (string)p["cmd"];
 			var player = store.Find((string)p["uid"]);
-			// The ad service's callback names the player by its sid.
-			if (method != "lobby_info" && method != "ad_reward" && player == null)
+			// The ad service's callback names the player by its sid; the push service's poll has no player.
+			if (method != "lobby_info" && method != "ad_reward" && method != "onesignal_poll" && player == null)
 			{
 				return Error(cmd, "Unknown player");
 			}
@@ -115,6 +115,7 @@ namespace GameServer
 				case "remove_gift": return Profiles.RemoveGift(player, p);
 				case "request_item": return Profiles.RequestItem(store, player, p);
 				case "send_mail_item": return Profiles.SendMailItem(store, player, p);
+				case "onesignal_poll": return Push.Poll(store, p);
 				default:
 					throw new Exception("Method not found: " + method);
 			}
@@ -151,6 +152,10 @@ namespace GameServer
 			}
 			player.AccType = (int?)p["acc_type"] ?? 0;
 			player.AccId = (string)p["acc_id"] ?? string.Empty;
+			if (!string.IsNullOrEmpty((string)p["onesignal"]))
+			{
+				player.OneSignalId = (string)p["onesignal"];
+			}
 
 			var reply = Ok("init");
 			reply["username"] = player.Username;

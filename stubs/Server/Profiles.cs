@@ -314,15 +314,21 @@ namespace GameServer
 			return new JObject { { "mails", mails } }.ToString(Newtonsoft.Json.Formatting.None);
 		}
 
+		static bool Running(Store store, PlayerRecord player)
+		{
+			return store.Now() - player.LastSeen < TimeSpan.FromSeconds(5);
+		}
+
 		/// <summary>end_get_friends's json; online: the ids of players in a game now.</summary>
 		public static string FriendsJson(Store store, PlayerRecord player, ICollection<string> inGame)
 		{
 			Func<PlayerRecord, int, bool, JObject> row = (x, status, isNew) => new JObject {
-				{ "id", x.Id }, { "username", x.Username }, { "avatar", x.Avatar }, { "status", status }, { "new", isNew } };
+				{ "id", x.Id }, { "username", x.Username }, { "avatar", x.Avatar }, { "status", status }, { "new", isNew }, { "balance1", x.Balance } };
 			var friends = player.Friends.Select(store.FindById).Where(x => x != null).ToList();
 			return new JObject {
-				{ "friends_online", new JArray(friends.Where(x => inGame.Contains(x.Uid)).Select(x => row(x, 1, player.NewFriendIds.Contains(x.Id)))) },
-				{ "friends_offline", new JArray(friends.Where(x => !inGame.Contains(x.Uid)).Select(x => row(x, -1, player.NewFriendIds.Contains(x.Id)))) },
+				// In a game: status 1; running the game (it asked for its pushes lately): 0; else -1.
+				{ "friends_online", new JArray(friends.Where(x => inGame.Contains(x.Uid) || Running(store, x)).Select(x => row(x, inGame.Contains(x.Uid) ? 1 : 0, player.NewFriendIds.Contains(x.Id)))) },
+				{ "friends_offline", new JArray(friends.Where(x => !inGame.Contains(x.Uid) && !Running(store, x)).Select(x => row(x, -1, player.NewFriendIds.Contains(x.Id)))) },
 				{ "ignore", new JArray(player.Blacklist.Select(store.FindById).Where(x => x != null).Select(x => row(x, -1, false))) },
 			}.ToString(Newtonsoft.Json.Formatting.None);
 		}

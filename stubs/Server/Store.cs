@@ -15,6 +15,10 @@ namespace GameServer
 		public int Exp;
 		public int AccType;
 		public string AccId = string.Empty;
+		/// <summary>The OneSignal player id of the check-in ("onesignal"): where pushes go.</summary>
+		public string OneSignalId = string.Empty;
+		/// <summary>When the game last asked for its pushes: a running game asks every second.</summary>
+		public DateTime LastSeen;
 		public DateTime? LastBonus;
 		public int BonusLevel;
 		/// <summary>The lobby's notifications: new mails (system, friend requests), new friends,
@@ -92,6 +96,7 @@ namespace GameServer
 
 		private readonly Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>();
 		public readonly object Lock = new object();
+		public readonly Push Push = new Push();
 		public Func<DateTime> Now = () => DateTime.UtcNow;
 		private int lastId;
 

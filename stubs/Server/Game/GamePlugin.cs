@@ -28,7 +28,6 @@ namespace GameServer.Game
 		/// <summary>Every deal's cards: the game's own shuffle (a test may fix them).</summary>
 		public Func<DealResponse> Dealer = () => new SpadesActions().Deal();
 
-		readonly Dictionary<string, OnlineRecord> records = new Dictionary<string, OnlineRecord>();
 		Timer timer;
 
 		public GamePlugin(Store store)
@@ -36,12 +35,10 @@ namespace GameServer.Game
 			Store = store;
 		}
 
-		/// <summary>A player's online record by user id (the device id, the HTTP uid).</summary>
+		/// <summary>A player's online record by user id (the device id, the HTTP uid): the Store's.</summary>
 		public OnlineRecord Record(string uid)
 		{
-			OnlineRecord record;
-			if (!records.TryGetValue(uid, out record)) records[uid] = record = new OnlineRecord();
-			return record;
+			lock (Store.Lock) return Store.GetOrCreate(uid).Online;
 		}
 
 		Match MatchOf(PhotonServer server, GameRoom room)

@@ -47,6 +47,9 @@ namespace GameServer.Game
 		/// <summary>Event 50 for an actor that was inactive when the game ended.</summary>
 		readonly Dictionary<int, Hashtable> pendingGameOver = new Dictionary<int, Hashtable>();
 
+		static readonly string[] DropItems = Profiles.Collections.Where(c => !c.isLocked).SelectMany(c => c.items).Select(i => i.id).ToArray();
+		static readonly Random random = new Random();
+
 		int[] scores = new int[2];
 		int dealIndex = -1;
 		int seq = -1;
@@ -102,13 +105,16 @@ namespace GameServer.Game
 				OnlineRecord record = plugin.Record(a.UserId);
 				record.Games++;
 				int balance;
+				Hashtable bonus;
 				lock (plugin.Store.Lock)
 				{
 					PlayerRecord player = plugin.Store.GetOrCreate(a.UserId);
 					player.Balance -= Table.Bet;
 					balance = player.Balance;
+					bonus = SocialOps.TimeBonus(plugin.Store, player);
 				}
 				server.SetProperties(room, a, new Hashtable { { "balance1", balance }, { "stats", record.Stats() } });
+				server.SendEvent(room, new[] { a.Number }, 180, Content(bonus));
 			}
 			Deal();
 		}
@@ -243,8 +249,14 @@ namespace GameServer.Game
 
 		Hashtable Content(Hashtable content)
 		{
-			content[(byte)205] = Math.Max(dealIndex, 0);
+			content[(byte)205] = DealIndex;
 			return content;
+		}
+
+		/// <summary>The current deal's index, key 205 of every event.</summary>
+		public int DealIndex
+		{
+			get { return Math.Max(dealIndex, 0); }
 		}
 
 		// ---- knock, game over ----
@@ -294,8 +306,9 @@ namespace GameServer.Game
 		}
 
 		/// <summary>
-		/// The winner gets the prize, a ScoreEntry of its points on the table's ring and a win toward
-		/// the ring; both get their points as experience. A player who left had its loss counted then.
+		/// The winner gets the prize, a ScoreEntry of its points on the table's ring, a win toward
+		/// the ring and an item of a collection open from the start; both get their points as
+		/// experience. A player who left had its loss counted then.
 		/// </summary>
 		void GameOver(int winner)
 		{
@@ -309,13 +322,17 @@ namespace GameServer.Game
 				int points = scores[a.Number - 1];
 				int reward = won ? Table.Prize : 0;
 				int rating = won ? points : 0;
+				string[] items = won ? new[] { DropItems[random.Next(DropItems.Length)] } : new string[0];
 				PlayerRecord player;
+				Hashtable[] held;
 				lock (plugin.Store.Lock)
 				{
 					player = plugin.Store.GetOrCreate(a.UserId);
 					player.Balance += reward;
 					player.Exp += points;
 					if (rating > 0) player.Scores.Add(new ScoreEntry { Time = plugin.Store.Now(), Ring = Table.Id, Points = rating });
+					foreach (string item in items) Profiles.AddItem(plugin.Store, player, item, null);
+					held = Profiles.Items(player);
 				}
 				OnlineRecord record = Record(a.Number);
 				record.AddResult(won);
@@ -335,12 +352,13 @@ namespace GameServer.Game
 				Hashtable content = Content(new Hashtable
 				{
 					{ (byte)0, "points" }, { (byte)3, reward }, { (byte)4, rating }, { (byte)5, points }, { (byte)6, points },
-					{ (byte)7, ring }, { (byte)8, new string[0] }, { (byte)9, wins }, { (byte)10, player.Exp },
+					{ (byte)7, ring }, { (byte)8, items }, { (byte)9, wins }, { (byte)10, player.Exp },
 				});
 				if (a.IsInactive) pendingGameOver[a.Number] = content;
 				else server.SendEvent(room, new[] { a.Number }, 50, content);
 				server.SetProperties(room, a, new Hashtable {
-					{ "balance1", player.Balance }, { "exp", player.Exp }, { "stats", record.Stats() }, { "rewards", record.Rewards() } });
+					{ "balance1", player.Balance }, { "exp", player.Exp }, { "stats", record.Stats() }, { "rewards", record.Rewards() },
+					{ "collectionItems", held } });
 			}
 		}
 

@@ -1,10 +1,11 @@
 // Stand-in for the game server plug-in's social part (not a Photon API): the custom operations
-// 101-109 (friends, mail, collections' rewards) and, in a room, the events 70 (a gift), 71 (a gift
-// deleted) and 181 (the time bonus collected), by the rules of ../Profiles.cs.
+// 101-109 (friends, game invites by push, mail, collections' rewards) and, in a room, the events 70
+// (a gift), 71 (a gift deleted) and 181 (the time bonus collected), by the rules of ../Profiles.cs.
 using System;
 using System.Linq;
 using ExitGames.Client.Photon;
 using GameServer.Photon;
+using Newtonsoft.Json.Linq;
 
 namespace GameServer.Game
 {
@@ -42,6 +43,22 @@ namespace GameServer.Game
 						if (other == null) break;
 						if (Int(args[(byte)1]) == 2) player.Blacklist.Remove(other.Id);
 						else Profiles.RemoveFriend(player, other);
+						break;
+					case 104:
+						// A push to each invited friend: "p" is logicName:table:bet:seat:inviter's id, "r" the room.
+						int[] invited = args[(byte)0] as int[] ?? new int[0];
+						int[] seats = args[(byte)1] as int[] ?? new int[0];
+						if (peer.Room == null) break;
+						Table table = Table.ByBet(Int(peer.Room.Properties["C0"]));
+						for (int i = 0; i < invited.Length; i++)
+						{
+							other = store.FindById(invited[i]);
+							if (other == null || !player.Friends.Contains(other.Id) || other.OneSignalId.Length == 0) continue;
+							string text = player.Username + " invites you to a game";
+							store.Push.Send(other.OneSignalId, text, new JObject { { "md", "invite" }, { "a", text },
+								{ "p", string.Join(":", peer.Room.Properties["logicName"], table.Id, table.Bet, i < seats.Length ? seats[i] : 0, player.Id) },
+								{ "r", peer.Room.Name } });
+						}
 						break;
 					case 105:
 						int number = Int(args[(byte)1]);
@@ -101,7 +118,7 @@ namespace GameServer.Game
 					server.SetProperties(room, actor, new Hashtable { { "balance1", balance } });
 					foreach (Actor a in to) server.SetProperties(room, a, new Hashtable { { "gifts", Gifts(store, a) } });
 					// The others see it from the sender; the sender gets it from the server.
-					Hashtable shown = new Hashtable { { (byte)0, target }, { (byte)1, gift }, { (byte)205, 0 } };
+					Hashtable shown = new Hashtable { { (byte)0, target }, { (byte)1, gift }, { (byte)205, ((Match)room.PluginState).DealIndex } };
 					server.SendEvent(room, room.Active.Where(a => a != actor).Select(a => a.Number).ToArray(), 70, shown, actor.Number);
 					server.SendEvent(room, new[] { actor.Number }, 70, shown);
 					break;
@@ -122,7 +139,7 @@ namespace GameServer.Game
 							server.SetProperties(room, actor, new Hashtable { { "balance1", player.Balance } });
 						}
 						Hashtable bonus = TimeBonus(store, player);
-						next = new Hashtable { { (byte)1, bonus[(byte)0] }, { (byte)3, bonus[(byte)1] }, { (byte)2, bonus[(byte)2] }, { (byte)205, 0 } };
+						next = new Hashtable { { (byte)1, bonus[(byte)0] }, { (byte)3, bonus[(byte)1] }, { (byte)2, bonus[(byte)2] }, { (byte)205, ((Match)room.PluginState).DealIndex } };
 					}
 					server.SendEvent(room, new[] { actor.Number }, 181, next);
 					break;

@@ -77,6 +77,7 @@ namespace ru.evrevex.spades
 					Controller.SetActiveLogic ("FillRoom");
 				} else {
 					Debug.LogError ("Join room failed!");
+					Photon ("photon_error_response");
 				}
 
 				break;
