@@ -13,18 +13,13 @@ namespace Tests
 	/// </summary>
 	public class InviteTests
 	{
-		static int After(TestGame game, LogicEventArgs e)
-		{
-			return game.Commands.Events.IndexOf(e) + 1;
-		}
-
 		/// <summary>Both guests checked in and made friends on the server; the host's controller.</summary>
 		static MainGameController Friends(TestGame game, ChildGame child)
 		{
 			Engine.StepSeconds(1.5f);
 			game.Type("SceneLoaderController.OnBtnClick guest");
 			child.Type("SceneLoaderController.OnBtnClick guest");
-			game.WaitFor("on_refresh_lobby_player_info", After(game, game.WaitFor("on_refresh_lobby_player_info")));
+			game.WaitFor("on_refresh_lobby_player_info", game.After(game.WaitFor("on_refresh_lobby_player_info")));
 			child.WaitFor(game, "on_refresh_lobby_player_info", child.WaitFor(game, "on_refresh_lobby_player_info"));
 			var mgc = (MainGameController)game.Commands.Controller;
 			Store store = game.Server.Store;
@@ -44,8 +39,8 @@ namespace Tests
 			game.Type("end_deck_generate");
 			game.Type("end_table_show");
 			var friends = game.WaitFor("on_photon_controller_init");
-			game.Type("end_set_team #" + After(game, game.WaitFor("gwf_show_friends", After(game, friends))) + ".0.0 A");
-			Challenge(game, After(game, friends));
+			game.Type("end_set_team #" + game.After(game.WaitFor("gwf_show_friends", game.After(friends))) + ".0.0 A");
+			Challenge(game, game.After(friends));
 		}
 
 		static void Challenge(TestGame game, int after)

@@ -16,21 +16,16 @@ namespace Tests
 	/// </summary>
 	public class OnlineTests
 	{
-		static int After(TestGame game, LogicEventArgs e)
-		{
-			return game.Commands.Events.IndexOf(e) + 1;
-		}
-
 		/// <summary>Guest log-in and the online lobby with the game server's info; the number of the tables' event.</summary>
 		static int EnterLobby(TestGame game)
 		{
 			Engine.StepSeconds(1.5f);
 			game.Type("SceneLoaderController.OnBtnClick guest");
-			game.WaitFor("on_refresh_lobby_player_info", After(game, game.WaitFor("on_refresh_lobby_player_info")));
+			game.WaitFor("on_refresh_lobby_player_info", game.After(game.WaitFor("on_refresh_lobby_player_info")));
 			game.Type("btn_online_lobby");
 			game.Type("end_system_loader_show");
 			game.Type("end_deck_generate");
-			var tables = After(game, game.WaitFor("on_online_lobby_show"));
+			var tables = game.After(game.WaitFor("on_online_lobby_show"));
 			game.Type("end_online_lobby_show");
 			game.WaitFor("on_refresh_lobby_player_info", tables);
 			return tables;
@@ -167,11 +162,11 @@ namespace Tests
 				game.Type("end_hide_scoreboard");
 				child.Type("btn_continue_game");
 				child.Type("end_hide_scoreboard");
-				Assert.Equal(new object[] { 0, 26 }, game.WaitFor("on_refresh_score_info", After(game, board)).Args);
+				Assert.Equal(new object[] { 0, 26 }, game.WaitFor("on_refresh_score_info", game.After(board)).Args);
 				child.WaitFor(game, "on_refresh_score_info", childBoard, "26 0");
 				game.Type("end_cards_deal");
 				game.Type("end_show_stock");
-				game.WaitFor("on_see_cards", After(game, board));
+				game.WaitFor("on_see_cards", game.After(board));
 			}
 		}
 
@@ -183,7 +178,7 @@ namespace Tests
 			{
 				JoinTable(game, 0);
 				JoinTable(child, game, 0);
-				var prompt = After(game, game.WaitFor("on_show_game_is_starting"));
+				var prompt = game.After(game.WaitFor("on_show_game_is_starting"));
 				// The connection drops before this game says ready; the other says it meanwhile.
 				PhotonNetwork.Disconnect();
 				child.WaitFor(game, "on_show_game_is_starting");

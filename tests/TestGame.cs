@@ -52,6 +52,12 @@ namespace Tests
 			return found;
 		}
 
+		/// <summary>The number of events up to and with this one: WaitFor's "after" for the next.</summary>
+		public int After(LogicEventArgs e)
+		{
+			return Commands.Events.IndexOf(e) + 1;
+		}
+
 		/// <summary>Steps the loop in real time for a while.</summary>
 		public void StepFor(double seconds)
 		{
