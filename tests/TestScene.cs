@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using Example;
 using ru.evrevex.spades;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The "Spades" scene's main object as the start builds it (MainSettings, then GameMainLogic of
-/// "Evrevex Inc."), on a fresh engine; one frame runs the controller's Init.
+/// The "Spades" scene as the start builds it, loaded at once on a fresh engine; one frame runs the
+/// controller's Init.
 /// </summary>
 static class TestScene
 {
@@ -21,13 +23,10 @@ static class TestScene
 		if (!keepProfile) File.Delete(prefs);
 		Environment.SetEnvironmentVariable("GINRUMMY_PREFS", prefs);
 		PlayerPrefs.Reload();
-		var main = new GameObject("GameMainLogic");
-		main.SetActive(false);
-		main.AddComponent<MainSettings>().googleAnalytics = new GameObject("GA").AddComponent<GoogleAnalyticsV4>();
-		var logic = main.AddComponent<GameMainLogic>();
-		logic.gameProducer = "Evrevex Inc.";
-		main.SetActive(true);
+		var commands = new Commands(TextWriter.Null);
+		Scenes.Register(commands);
+		SceneManager.LoadScene(Scenes.Game);
 		Engine.Step();
-		return Controller = (MainGameController)logic.Controller;
+		return Controller = (MainGameController)commands.Controller;
 	}
 }
