@@ -127,9 +127,10 @@ namespace Example
 				else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && depth > 0)
 				{
 					var blank = Object(field.Name);
-					Fill(blank.AddComponent(type), depth - 1);
+					var part = blank.AddComponent(type);
+					Fill(part, depth - 1);
 					blank.SetActive(true);
-					field.SetValue(component, blank.GetComponent(type));
+					field.SetValue(component, part);
 				}
 			}
 		}

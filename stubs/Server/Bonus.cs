@@ -3,7 +3,6 @@
 // rewarded video's callback asks for.
 using System;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -17,17 +16,20 @@ namespace GameServer
 		const int Step = 100;
 		static readonly int[] Wins = { 0, 100, 200, 500, 1000 };
 
-		/// <summary>What the last bonus (with the spins bought after it) credited: one video may double it.</summary>
-		class Doubling
+		/// <summary>Seconds until the player may take the next bonus; 0 when it is due.</summary>
+		public static int SecondsToNext(Store store, PlayerRecord player)
 		{
-			public int Amount;
+			if (player.LastBonus == null)
+			{
+				return 0;
+			}
+			var wait = player.LastBonus.Value.AddDays(1) - store.Now();
+			return wait > TimeSpan.Zero ? (int)Math.Ceiling(wait.TotalSeconds) : 0;
 		}
-
-		static readonly ConditionalWeakTable<PlayerRecord, Doubling> doubling = new ConditionalWeakTable<PlayerRecord, Doubling>();
 
 		public static JObject Get(Store store, PlayerRecord player)
 		{
-			if (DailyBonus.SecondsToNext(store, player) > 0)
+			if (SecondsToNext(store, player) > 0)
 			{
 				return HttpApi.Error("get_bonus", "Bonus already taken");
 			}
@@ -41,7 +43,7 @@ namespace GameServer
 			player.LastBonus = now;
 			player.BonusLevel = level;
 			player.Balance += reward;
-			doubling.GetOrCreateValue(player).Amount = reward;
+			player.BonusToDouble = reward;
 
 			var reply = HttpApi.Ok("get_bonus");
 			reply["daily_bonus_level"] = level;
@@ -58,7 +60,7 @@ namespace GameServer
 			var wins = Spin(BoughtSpins);
 			var reward = wins.Sum();
 			player.Balance += reward;
-			doubling.GetOrCreateValue(player).Amount += reward;
+			player.BonusToDouble += reward;
 
 			var reply = HttpApi.Ok("receipt_bonus");
 			reply["transactionId"] = transactionId;
@@ -71,9 +73,8 @@ namespace GameServer
 		/// <summary>Credits the last bonus again, once.</summary>
 		public static void Double(PlayerRecord player)
 		{
-			var due = doubling.GetOrCreateValue(player);
-			player.Balance += due.Amount;
-			due.Amount = 0;
+			player.Balance += player.BonusToDouble;
+			player.BonusToDouble = 0;
 		}
 
 		static int[] Spin(int count)

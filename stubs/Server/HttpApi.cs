@@ -162,7 +162,7 @@ namespace GameServer
 			reply["balance"] = player.Balance;
 			reply["exp"] = player.Exp;
 			reply["avatar"] = player.Avatar;
-			var wait = DailyBonus.SecondsToNext(store, player);
+			var wait = Bonus.SecondsToNext(store, player);
 			reply["daily_bonus"] = wait == 0;
 			reply["bonus_timer"] = wait;
 			reply["new_notification"] = new JArray(player.NewMails, player.NewFriends, player.CompletedCollections);

@@ -3,7 +3,6 @@
 // any other is "Not valid receipt". An offer, once shown, is cleared.
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -16,8 +15,6 @@ namespace GameServer
 		static readonly Dictionary<string, int> Coins = new[] { 50000, 150000, 350000, 800000, 2200000, 200000, 300000, 700000, 1600000, 4400000 }
 			.ToDictionary(n => "com.renverex.ginrummy." + n + "coins");
 
-		static readonly ConditionalWeakTable<Store, HashSet<string>> seen = new ConditionalWeakTable<Store, HashSet<string>>();
-
 		public static JObject Receipt(Store store, PlayerRecord player, JObject p)
 		{
 			var transactionId = (string)p["transactionId"] ?? string.Empty;
@@ -25,7 +22,7 @@ namespace GameServer
 			var productId = receipt == null ? null : (string)receipt["productId"];
 			var cmd = productId == SpinsProduct ? "receipt_bonus" : "receipt";
 			var known = productId != null && (productId == SpinsProduct || Coins.ContainsKey(productId));
-			if (!known || transactionId.Length == 0 || !seen.GetOrCreateValue(store).Add(transactionId))
+			if (!known || transactionId.Length == 0 || !store.Transactions.Add(transactionId))
 			{
 				var error = HttpApi.Error(cmd, "Not valid receipt");
 				error["transactionId"] = transactionId;

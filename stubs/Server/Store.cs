@@ -21,6 +21,8 @@ namespace GameServer
 		public DateTime LastSeen;
 		public DateTime? LastBonus;
 		public int BonusLevel;
+		/// <summary>What the last bonus (with the spins bought after it) credited: one video may double it.</summary>
+		public int BonusToDouble;
 		/// <summary>The lobby's notifications: new mails (system, friend requests), new friends,
 		/// completed collections not claimed yet.</summary>
 		public int NewMails { get { return Mails.Count(m => m.Kind <= MailRecord.FriendRequest && m.New); } }
@@ -96,6 +98,8 @@ namespace GameServer
 
 		private readonly Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>();
 		public readonly object Lock = new object();
+		/// <summary>The receipts' transaction ids credited so far: each is credited once.</summary>
+		public readonly HashSet<string> Transactions = new HashSet<string>();
 		public readonly Push Push = new Push();
 		public Func<DateTime> Now = () => DateTime.UtcNow;
 		private int lastId;
