@@ -4,8 +4,6 @@
 // game's server (the HTTP API at GINRUMMY_HOST:GINRUMMY_PORT, default 127.0.0.1:3000; JSON-RPC
 // "ad_reward" with the sid) that the video was watched.
 using System;
-using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
@@ -21,8 +19,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-
 		public static bool IsReady()
 		{
 			return true;
@@ -50,18 +46,9 @@ namespace UnityEngine.Advertisements
 
 		static async Task Redeem(string placementId, string sid)
 		{
-			string url = "http://" + (Environment.GetEnvironmentVariable("GINRUMMY_HOST") ?? "127.0.0.1") + ":"
-				+ (Environment.GetEnvironmentVariable("GINRUMMY_PORT") ?? "3000") + "/";
-			var body = new JObject {
-				{ "jsonrpc", "2.0" }, { "method", "ad_reward" }, { "id", 1 },
-				{ "params", new JObject { { "sid", sid }, { "placement", placementId } } }
-			};
 			try
 			{
-				using (var response = await http.PostAsync(url, new StringContent(body.ToString(), Encoding.UTF8, "application/json")))
-				{
-					response.EnsureSuccessStatusCode();
-				}
+				await StandInServer.Call("ad_reward", new JObject { { "sid", sid }, { "placement", placementId } });
 			}
 			catch (Exception e)
 			{

@@ -5,7 +5,6 @@
 // 127.0.0.1:3000) and hands each to Deliver as arrived while the app is in focus.
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -53,7 +52,7 @@ public class OneSignal
 		{
 			builder = this;
 			Debug.Log("[onesignal] initialized");
-			lock (http)
+			lock (pollerLock)
 			{
 				if (poller == null)
 				{
@@ -66,7 +65,7 @@ public class OneSignal
 
 	private static UnityBuilder builder;
 	private static Thread poller;
-	private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+	private static readonly object pollerLock = new object();
 
 	public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
 	{
@@ -90,23 +89,15 @@ public class OneSignal
 		callback(PlayerId, null);
 	}
 
-	// The settings are read on every poll: a test's next game may use another server.
 	private static void Poll()
 	{
 		while (true)
 		{
 			Thread.Sleep(1000);
-			string url = "http://" + (Environment.GetEnvironmentVariable("GINRUMMY_HOST") ?? "127.0.0.1") + ":"
-				+ (Environment.GetEnvironmentVariable("GINRUMMY_PORT") ?? "3000") + "/";
-			var body = new JObject {
-				{ "jsonrpc", "2.0" }, { "method", "onesignal_poll" }, { "id", 1 },
-				{ "params", new JObject { { "player_id", PlayerId } } }
-			};
 			JToken notifications;
 			try
 			{
-				using (var response = http.PostAsync(url, new StringContent(body.ToString(), Encoding.UTF8, "application/json")).Result)
-					notifications = JObject.Parse(response.Content.ReadAsStringAsync().Result).SelectToken("result.notifications");
+				notifications = StandInServer.Call("onesignal_poll", new JObject { { "player_id", PlayerId } }).Result["notifications"];
 			}
 			catch (Exception)
 			{
