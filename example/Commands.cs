@@ -13,7 +13,8 @@ namespace Example
 	/// <summary>
 	/// Prints every global event numbered, and runs typed lines as the scene's buttons and
 	/// animations would: "Type.Method arg..." on the scene's component of that type, a bare name to
-	/// the active logic as an assigner hands it on. "#N.i" is argument i of printed event N.
+	/// the active logic as an assigner hands it on. "#N.i" is argument i of printed event N;
+	/// "#N.i.k" its k-th element, or the one that prints as k when k is no number.
 	/// </summary>
 	public class Commands
 	{
@@ -108,11 +109,11 @@ namespace Example
 			}
 			if (word.StartsWith("#"))
 			{
-				var path = word.Substring(1).Split('.').Select(int.Parse).ToArray();
-				object value = Events[path[0] - 1].Args;
-				foreach (var index in path.Skip(1))
+				var path = word.Substring(1).Split('.');
+				object value = Events[int.Parse(path[0]) - 1].Args;
+				foreach (var part in path.Skip(1))
 				{
-					value = Element(value, index);
+					value = int.TryParse(part, out i) ? Element(value, i) : Named(value, part);
 				}
 				return value;
 			}
@@ -148,6 +149,17 @@ namespace Example
 			}
 			var list = value.GetType().GetProperties().First(p => typeof(IList).IsAssignableFrom(p.PropertyType));
 			return ((IList)list.GetValue(value))[index];
+		}
+
+		/// <summary>The element of a list that prints as the name (a card of the hand as "Kc"), as the list is now.</summary>
+		static object Named(object value, string name)
+		{
+			var found = ((IEnumerable)value).Cast<object>().FirstOrDefault(e => Show(e) == name);
+			if (found == null)
+			{
+				throw new ArgumentException("no " + name + " in " + Show(value));
+			}
+			return found;
 		}
 
 		/// <summary>Values as the event carries them; arrays and lists in brackets.</summary>

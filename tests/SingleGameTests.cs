@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Example;
 using ru.evrevex.logic;
 using ru.evrevex.spades;
 using ru.evrevex.spades.helpers;
@@ -106,6 +107,27 @@ namespace Tests
 				Assert.Equal("Deal", controller.Active.GetType().Name);
 				// The moves queued for Photon in single play are drained, not kept for an online game.
 				game.Until(() => controller.photonRequestQueue.Count == 0, "the drained moves");
+			}
+		}
+
+		[Fact]
+		public void CardTypedByNameIsThrownAsTheHandIsNowAndAnUnknownNameLeavesTheTurn()
+		{
+			using (var game = new TestGame())
+			{
+				var controller = StartSingle(game);
+				Play(game, 1, e => e.EventName == "on_set_active_cards_in_hand" && (bool)e[0], false);
+				var refresh = game.Commands.Events.FindLastIndex(e => e.EventName == "on_refresh_cards_id") + 1;
+				var hand = controller.logicContainers[2].HandCards;
+				game.Type("end_card_selected #" + refresh + ".0.Zz touch");
+				Assert.Equal(11, hand.Count);
+				Assert.Equal("Discard", controller.Active.GetType().Name);
+
+				// The card just drawn was not in the hand that event printed.
+				var drawn = hand.Single(c => c.CardId == controller.turnLogicContainer.drawCard);
+				var before = game.Commands.Events.Count;
+				game.Type("end_card_selected #" + refresh + ".0." + Commands.Show(drawn) + " touch");
+				Assert.Equal(drawn.CardId, game.WaitFor("on_discard_player_card", before)[1]);
 			}
 		}
 
