@@ -56,6 +56,24 @@ public class LogicTests
 		Assert.Equal(new[] { "a.enter[] on", "a.exit[] off" }, log);
 	}
 
+	[Fact]
+	public void Foreach_VisitsEveryRegisteredLogicByName()
+	{
+		var c = new MainGameController(null, "");
+		var visited = c.Cast<KeyValuePair<string, ILogic>>().ToList();
+		Assert.Contains(visited, p => p.Key == "Lobby" && p.Value == c["Lobby"]);
+		Assert.Contains(visited, p => p.Key == "Friends" && p.Value == c["Friends"]);
+	}
+
+	[Fact]
+	public void U_MaxAndMin_WithSortsAscendingComparer()
+	{
+		var numbers = new[] { 3, 9, 1, 5 };
+		Assert.Equal(new[] { 1, 3, 5, 9 }, ru.evrevex.utils.U.Sort(numbers, (a, b) => a - b));
+		Assert.Equal(9, ru.evrevex.utils.U.Max(numbers, (a, b) => a - b));
+		Assert.Equal(1, ru.evrevex.utils.U.Min(numbers, (a, b) => a - b));
+	}
+
 	[Theory]
 	[InlineData("btn_ok", "Btn")]
 	[InlineData("end_anim", "End")]

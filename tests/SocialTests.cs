@@ -32,16 +32,22 @@ namespace Tests
 			}
 		}
 
+		/// <summary>This game checked in as a guest and Bob ("other") on the server; this game's record.</summary>
+		static PlayerRecord MeAndBob(TestGame game)
+		{
+			Engine.StepSeconds(1.5f);
+			game.Type("SceneLoaderController.OnBtnClick guest");
+			game.WaitFor("on_lobby_notifiations_refresh");
+			Call(game, "lobby_info", new { cmd = "init", uid = "other", username = "Bob" });
+			return Me(game);
+		}
+
 		[Fact]
 		public void FriendRequestConfirmedInMailMakesBothFriendsAndCountsInTheLobby()
 		{
 			using (var game = new TestGame())
 			{
-				Engine.StepSeconds(1.5f);
-				game.Type("SceneLoaderController.OnBtnClick guest");
-				game.WaitFor("on_lobby_notifiations_refresh");
-				var me = Me(game);
-				Call(game, "lobby_info", new { cmd = "init", uid = "other", username = "Bob" });
+				var me = MeAndBob(game);
 				Assert.Equal("OK", (string)Call(game, "friend_request", new { cmd = "friend_request", uid = "other", req_id = me.Id, rel_type = 0 })["status"]);
 
 				var after = game.Commands.Events.Count;
@@ -62,6 +68,26 @@ namespace Tests
 				game.Type("btn_mail_escape");
 				var counters = game.WaitFor("on_lobby_notifiations_refresh", after);
 				Assert.Equal(new object[] { 0, 1, 0 }, counters.Args);
+			}
+		}
+
+		[Fact]
+		public void FriendsPageListsAFriendOnceWhenTheListComesAgain()
+		{
+			using (var game = new TestGame())
+			{
+				var me = MeAndBob(game);
+				lock (game.Server.Store.Lock) Profiles.MakeFriends(me, game.Server.Store.Find("other"));
+
+				var after = game.Commands.Events.Count;
+				game.Type("btn_friends");
+				var friends = (FriendsCollection)game.WaitFor("on_init_friends", after)[0];
+				game.Type("end_system_loader_show");
+				var shown = game.WaitFor("on_show_friends", after);
+				// The lobby joined again, as after a reconnect, brings the list again.
+				game.Type("end_joined_lobby");
+				game.WaitFor("on_show_friends", game.After(shown));
+				Assert.Equal("Bob", ((FriendModel)Assert.Single(friends.Models)).Name);
 			}
 		}
 

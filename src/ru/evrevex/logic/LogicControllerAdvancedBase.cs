@@ -87,11 +87,11 @@ namespace ru.evrevex.logic
 		private Dictionary<string, ILogic> logics = new Dictionary<string, ILogic>();
 
 		/// <summary>
-		/// Yields one item, the dictionary's own enumerator, not the entries themselves.
+		/// Visits the registered logics as name and logic pairs.
 		/// </summary>
 		public IEnumerator GetEnumerator ()
 		{
-			yield return logics.GetEnumerator();
+			return logics.GetEnumerator();
 		}
 
 		#endregion

@@ -293,9 +293,9 @@ namespace ru.evrevex.utils {
 			
 			for( int i = 1; i < array.Length; i++ ) {
 				
-				// The current pick is replaced whenever the delegate returns > 0 for (current,
-				// next), so the delegate's sign decides which end is kept.
-				if ( compareDelegate(maxItem, array[i]) > 0 ){
+				// The current pick is replaced whenever the delegate returns < 0 for (current,
+				// next), so with Sort's ascending delegate the largest is kept.
+				if ( compareDelegate(maxItem, array[i]) < 0 ){
 					maxItem = array[i];
 				}
 			}
@@ -314,8 +314,8 @@ namespace ru.evrevex.utils {
 			
 			for( int i = 1; i < array.Length; i++ ) {
 				
-				// Here the pick is replaced on < 0, the opposite sign to Max.
-				if ( compareDelegate(minItem, array[i]) < 0 ){
+				// Here the pick is replaced on > 0, the opposite sign to Max.
+				if ( compareDelegate(minItem, array[i]) > 0 ){
 					minItem = array[i];
 				}
 			}
@@ -369,7 +369,7 @@ namespace ru.evrevex.utils {
             var rng = new System.Random();
 
 			for( int i = 0; i < array.Length; i++ ) {
-                var randomIndex = rng.Next(0, array.Length);
+                var randomIndex = rng.Next(i, array.Length);
                 var temp = array[i]; array[i] = array[randomIndex]; array[randomIndex] = temp;
 			}
             
@@ -404,9 +404,8 @@ namespace ru.evrevex.utils {
 		///[H T] 
 		public static T[] Last<T>( T[] array, int count ) {
 			count = Math.Min( array.Length, count );
-			// Builds a slice string with a negative start. Example: length 5, count 2 gives "-2:",
-			// which copies items 3 and 4.
-			return Copy(array, string.Format("-{0}:", count) );
+			// Copies from Length - count to the end. Example: length 5, count 2 copies items 3 and 4.
+			return Copy(array, array.Length - count, null);
 		}
 		
 		///[H T]

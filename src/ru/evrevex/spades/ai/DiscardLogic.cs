@@ -72,7 +72,7 @@ namespace ru.evrevex.spades.ai
 
         /// <summary>
         /// Knocks when deadwood minus the highest deadwood card's points fits the allowance for the
-        /// turn, which shrinks by one every three turns, e.g. turns 1–3 allow 10 and turn 25 or
+        /// turn, which shrinks by one every three turns, e.g. turns 1–3 allow 10 and turn 28 or
         /// later allows 1.
         /// </summary>
         private bool KnockOrNot(List<Card> hand, List<Card> deadwoodCards, string cardId, bool isStockCard, GinRummyActions gra, int turnNumber)
@@ -140,7 +140,7 @@ namespace ru.evrevex.spades.ai
                 return true;
             }
 
-            if ((turnNumber >= 22 && turnNumber <= 24) && tmpDeadwoodCount <= 2)
+            if ((turnNumber >= 25 && turnNumber <= 27) && tmpDeadwoodCount <= 2)
             {
                 return true;
             }

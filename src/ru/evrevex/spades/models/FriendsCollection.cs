@@ -20,8 +20,8 @@ namespace ru.evrevex.spades.models
         }
 
         /// <summary>
-        /// Appends every entry without clearing, so old models stay until RefreshFriends runs.
-        /// tmpFriends is rebuilt from the ids in this response.
+        /// Appends every entry not already held, without clearing, so old models stay until
+        /// RefreshFriends runs. tmpFriends is rebuilt from the ids in this response.
         /// </summary>
         public override void Add(LitJson.JsonData data)
         {
@@ -37,8 +37,11 @@ namespace ru.evrevex.spades.models
                     (string)data["friends_online"][i]["avatar"],
                     (int)data["friends_online"][i]["status"],
                     (bool)data["friends_online"][i]["new"]);
-                Models.Add((IMFGModel)f);
-                OnAdded.Invoke(new object[] { f });
+                if (!Models.Exists(m => m.Id == f.Id))
+                {
+                    Models.Add((IMFGModel)f);
+                    OnAdded.Invoke(new object[] { f });
+                }
                 tmpFriends.Add((int)data["friends_online"][i]["id"]);
             }
             for (int j = 0; j < data["friends_offline"].Count; j++)
@@ -49,8 +52,11 @@ namespace ru.evrevex.spades.models
                     (string)data["friends_offline"][j]["username"],
                     (string)data["friends_offline"][j]["avatar"],
                     -1, (bool)data["friends_offline"][j]["new"]);
-                Models.Add((IMFGModel)f2);
-                OnAdded.Invoke(new object[] { f2 });
+                if (!Models.Exists(m => m.Id == f2.Id))
+                {
+                    Models.Add((IMFGModel)f2);
+                    OnAdded.Invoke(new object[] { f2 });
+                }
                 tmpFriends.Add((int)data["friends_offline"][j]["id"]);
             }
             for (int k = 0; k < data["ignore"].Count; k++)
@@ -61,8 +67,11 @@ namespace ru.evrevex.spades.models
                     (string)data["ignore"][k]["username"],
                     (string)data["ignore"][k]["avatar"],
                     (int)data["ignore"][k]["status"], false);
-                Models.Add((IMFGModel)f3);
-                OnAdded.Invoke(new object[] { f3 });
+                if (!Models.Exists(m => m.Id == f3.Id))
+                {
+                    Models.Add((IMFGModel)f3);
+                    OnAdded.Invoke(new object[] { f3 });
+                }
                 tmpFriends.Add((int)data["ignore"][k]["id"]);
             }
         }
