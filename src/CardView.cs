@@ -55,6 +55,7 @@ public class CardView : MonoBehaviour
         // Empty handlers stop raising these events from throwing while no one is subscribed.
         OnTransitionEnd += delegate (object[] args) { };
         OnCardTouch += delegate (object[] args) { };
+        OnCardSwipe += delegate (object[] args) { };
     }
 
     private void Update()
@@ -119,6 +120,7 @@ public class CardView : MonoBehaviour
     public void InitRotate(Vector3 end, float _smoothAnimation = 0.2f)
     {
         f_rotate = 0f;
+        smoothAnimation = _smoothAnimation;
         startRotate = rectTransform.eulerAngles;
         // When the current z angle is over 180 the card turns to 360 instead of to the given end,
         // so the sweep takes the short way back to upright.
@@ -136,7 +138,7 @@ public class CardView : MonoBehaviour
     private void Rotate()
     {
         // smoothAnimation is shared with movement and resizing, so rotation uses whatever duration
-        // was last set by one of them.
+        // was last set by one of them or by InitRotate.
         f_rotate += Time.deltaTime / smoothAnimation;
         if (f_rotate < 1f)
         {
@@ -213,6 +215,7 @@ public class CardView : MonoBehaviour
     {
         currentAlpha = 1f;
         timeShowing = t;
+        StopAllCoroutines();
         StartCoroutine(Hidding());
     }
 
@@ -234,6 +237,7 @@ public class CardView : MonoBehaviour
     {
         currentAlpha = 0f;
         timeShowing = t;
+        StopAllCoroutines();
         StartCoroutine(Showing());
     }
 

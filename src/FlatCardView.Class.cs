@@ -15,8 +15,7 @@ public partial class FlatCardView : MonoBehaviour
     RectTransform rectTransform;
 
     /// <summary>
-    /// f_position is shared by local and global moves, so starting one kind restarts the progress
-    /// of the other.
+    /// f_position is shared by local and global moves, so starting one kind ends the other.
     /// </summary>
     float f_position;
     bool  rotating = false;

@@ -8,11 +8,11 @@ using UnityEngine.UI;
 /// </summary>
 public partial class FlatCardView : MonoBehaviour
 {
-    void Start()
+    void Awake()
     {
         currentAlpha = 1;
-        // rectTransform is set in Start, so InitRotate or InitTransition before Start has run
-        // throws.
+        // rectTransform is set in Awake, so InitRotate or InitTransition may follow Instantiate at
+        // once.
         rectTransform = GetComponent<RectTransform>();
     }
 
@@ -75,6 +75,7 @@ public partial class FlatCardView : MonoBehaviour
         f_position = 0f;
         startPosition = rectTransform.localPosition;
         endPosition = end;
+        moving_global = false;
         moving = true;
     }
 
@@ -86,6 +87,7 @@ public partial class FlatCardView : MonoBehaviour
         f_position = 0f;
         startPosition = start;
         endPosition = end;
+        moving = false;
         moving_global = true;
     }
 

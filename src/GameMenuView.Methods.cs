@@ -84,7 +84,7 @@ public partial class GameMenuView : AssignerBase, IAssigner {
             betInfoText.text = bet;
             pointsInfoText.text = points;
 
-            animation.Play("GameMainAnimation_SHOW2");
+            animation.Play("GameMenuAnimation_SHOW2");
         }
     }
 

@@ -57,9 +57,10 @@ public class ParabolaTransition : MonoBehaviour
     {
         t = Mathf.Clamp01(t);
         var x_val = from.x + (to.x - from.x) * t;
-        // The y value comes from the parabola rather than a lerp, and z is always 0.
+        // The y value comes from the parabola, or from a lerp on a vertical move, and z is
+        // always 0.
         return new Vector3(x_val,
-                           GetY(x_val),
+                           from.x == to.x ? from.y + (to.y - from.y) * t : GetY(x_val),
                            0);
     }
 
@@ -71,7 +72,7 @@ public class ParabolaTransition : MonoBehaviour
     /// <summary>
     /// Fits a parabola through the start, the x midpoint at y 0, and the end. For example, (-100,
     /// 50) to (100, 50) gives a = 0.005, b = 0, c = 0. If start and end share x, x1 - x0 is 0 and
-    /// the coefficients become infinite or NaN.
+    /// the coefficients become infinite or NaN, so ParabolaLerp does not use them.
     /// </summary>
     void GetParabolaCoef(Vector3 startPosition, Vector3 endPosition)
     {

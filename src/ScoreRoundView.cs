@@ -217,14 +217,14 @@ public class ScoreRoundView : MonoBehaviour {
         blueTeamSumStats[4].text = sri.team2_round_points.ToString();
         blueTeamSumStats[5].text = sri.team2_10bag_penalty.ToString();
 
-        // Unlike the rows above, the bonus sums follow the viewer's seat; any other seat value
-        // leaves index 3 unchanged.
+        // Like the sums above, red is team one's bonus sum and blue team two's; any other seat
+        // value leaves index 3 unchanged.
         switch (numb)
         {
             case 1:
             case 3:
-                redTeamSumStats[3].text = (sri.player2_bonus + sri.player4_bonus).ToString();
-                blueTeamSumStats[3].text = (sri.player1_bonus + sri.player3_bonus).ToString();
+                redTeamSumStats[3].text = (sri.player1_bonus + sri.player3_bonus).ToString();
+                blueTeamSumStats[3].text = (sri.player2_bonus + sri.player4_bonus).ToString();
                 break;
             case 2:
             case 4:

@@ -58,6 +58,7 @@ public class SystemLoaderView : AssignerBase, IAssigner
 
         isLoading = true;
 
+        StopCoroutine("RefreshColor");
         StartCoroutine("RefreshColor");
     }
 

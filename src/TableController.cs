@@ -109,12 +109,14 @@ public class TableController : GameComponentBase, IGameComponent
 
     private void SetSequence(int index)
     {
+        if (imgLayoutSequence[index] != null) imgLayoutSequence[index].Kill();
         imgLayoutSequence[index] = DOTween.Sequence();
         imgLayoutSequence[index].Append(layoutImg[index].DOFade(0.5f, 1f));
         imgLayoutSequence[index].Append(layoutImg[index].DOFade(1, 1f));
         imgLayoutSequence[index].SetLoops(-1);
         imgLayoutSequence[index].Pause();
 
+        if (txtLayoutSequence[index] != null) txtLayoutSequence[index].Kill();
         txtLayoutSequence[index] = DOTween.Sequence();
         txtLayoutSequence[index].Append(layoutText[index].DOColor(new Color32(((Color32)layoutText[index].color).r, ((Color32)layoutText[index].color).g, ((Color32)layoutText[index].color).b, 50), 1f));
         txtLayoutSequence[index].Append(layoutText[index].DOColor(new Color32(((Color32)layoutText[index].color).r, ((Color32)layoutText[index].color).g, ((Color32)layoutText[index].color).b, 150), 1f));
