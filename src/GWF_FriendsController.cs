@@ -45,6 +45,9 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
 		// Show expects args[0] to be an object[] whose first item is the List<GWF_FriendModel>.
 		args = args [0] as object[];
 
+		// The views of an earlier Show go first, so the list is built anew.
+		this.Hide ();
+
 		this.models = (List<GWF_FriendModel>)args [0];
 		this.rectTransform.localScale = new Vector3 (1f, 1f, 1f);
 
@@ -53,6 +56,8 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
 
 	public override void Hide(params object[] args)
 	{
+		// A list still being built stops here.
+		this.StopAllCoroutines ();
 		if (this.friends != null) {
 			// Handlers are detached before each Destroy so removed views can no longer raise
 			// events here; the list ends empty.
@@ -82,7 +87,7 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
 	private IEnumerator AutoGenerationFriends()
 	{
 		// currentCount indexes both lists, so friends must hold exactly currentCount views when
-		// the loop starts; Hide empties it. One view is added per frame.
+		// the loop starts; Hide, which Show calls first, empties it. One view is added per frame.
 		while (this.currentCount < this.models.Count) {
 			GameObject newRoom = (GameObject)Instantiate (this.friendPrefab);
 			newRoom.transform.SetParent (this.content, false);

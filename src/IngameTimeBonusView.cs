@@ -110,6 +110,7 @@ public class IngameTimeBonusView : GameComponentBase, IGameComponent
         timerUpdate = false;
         timerAnim = false;
 		timerInfo = false;
+		rewardInfoObj.SetActive(false);
 
 		dInfo = 0;
         dUpdate = 0f;

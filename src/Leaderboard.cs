@@ -69,6 +69,8 @@ public class Leaderboard : ru.evrevex.spades.SpadesUnityLogicAdvanced
 				}
 				oldTopIndexButton = currentTopIndexButton;
 				currentTopIndexButton = 0;
+				oldBottomIndexButtom = currentBottomIndexBottom;
+				currentBottomIndexBottom = 2;
 				
 				ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "top", 0);
 				ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", 2);
@@ -83,6 +85,8 @@ public class Leaderboard : ru.evrevex.spades.SpadesUnityLogicAdvanced
 				}
 				oldTopIndexButton = currentTopIndexButton;
 				currentTopIndexButton = 1;
+				oldBottomIndexButtom = currentBottomIndexBottom;
+				currentBottomIndexBottom = 2;
 
 				ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "top", 1);
 				ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", 2);
@@ -96,6 +100,7 @@ public class Leaderboard : ru.evrevex.spades.SpadesUnityLogicAdvanced
 				if(!refreshViews){
 					return;
 				}
+				oldTopIndexButton = currentTopIndexButton;
 				oldBottomIndexButtom = currentBottomIndexBottom;
 				currentBottomIndexBottom = 0;
 
@@ -109,6 +114,7 @@ public class Leaderboard : ru.evrevex.spades.SpadesUnityLogicAdvanced
 				if(!refreshViews){
 					return;
 				}
+				oldTopIndexButton = currentTopIndexButton;
 				oldBottomIndexButtom = currentBottomIndexBottom;
 				currentBottomIndexBottom = 1;
 
@@ -122,6 +128,7 @@ public class Leaderboard : ru.evrevex.spades.SpadesUnityLogicAdvanced
 				if(!refreshViews){
 					return;
 				}
+				oldTopIndexButton = currentTopIndexButton;
 				oldBottomIndexButtom = currentBottomIndexBottom;
 				currentBottomIndexBottom = 2;
 

@@ -26,6 +26,11 @@ public class OneSignalController : GameComponentBase, IGameComponent
         OneSignalClass.OnSetData += HandleOnSetData;
     }
 
+    void OnDestroy()
+    {
+        OneSignalClass.OnSetData -= HandleOnSetData;
+    }
+
     /// <summary>
     /// Forwards only payloads whose "md" key equals "invite"; isActive tells whether the app was in
     /// focus.

@@ -315,9 +315,7 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent {
 					break;
 				case "room_full":
 					if (items[1] == "1") {
-						// Assumes playerList is ordered by ID starting at 1; with other IDs this
-						// diagnostic line can throw and abort the message.
-						Debug.Log("ID = " + PhotonNetwork.player.ID + " ready = " + PhotonNetwork.playerList[PhotonNetwork.player.ID - 1].allProperties["ready"] + " ID = " + PhotonNetwork.playerList[PhotonNetwork.player.ID - 1].ID);
+						Debug.Log("ID = " + PhotonNetwork.player.ID + " ready = " + PhotonNetwork.player.allProperties["ready"] + " ID = " + PhotonNetwork.player.ID);
 						for (int i = 0; i < PhotonNetwork.playerList.Length; i ++ ) {
 							// room_full(true) is queued only when the local player is not yet
 							// ready, so a ready player is not prompted again.

@@ -17,10 +17,6 @@ public class Player : ru.evrevex.spades.models.IPlayer
 		this.playerType = playerType;
 	}
 
-	/// <summary>
-	/// Kept out of JSON serialisation so widget objects are not written along with the player.
-	/// </summary>
-	[Newtonsoft.Json.JsonIgnore]
 	Dictionary<ru.evrevex.spades.models.WidgetTypes, ru.evrevex.spades.models.IWidget> widgets {get; set;}
 
     public string Name
@@ -63,8 +59,10 @@ public class Player : ru.evrevex.spades.models.IPlayer
     }
 
     /// <summary>
-    /// Null until a subclass sets it; the base class never creates it.
+    /// Null until a subclass sets it; the base class never creates it. Kept out of JSON
+    /// serialisation so widget objects are not written along with the player.
     /// </summary>
+    [Newtonsoft.Json.JsonIgnore]
     public Dictionary<ru.evrevex.spades.models.WidgetTypes, ru.evrevex.spades.models.IWidget> Widgets
     {
         get

@@ -98,9 +98,9 @@ public class ReelView : MonoBehaviour
 
                     _item = _images[_move].GetComponent<RectTransform>();
                     Vector2 pos = _item.anchoredPosition;
-                    // Scrolling back places the image one half-item below its slot, mirroring the
+                    // Scrolling back puts the image back at its slot's centre, mirroring the
                     // forward placement.
-                    pos.y = ind * ItemHeight-ItemHeight/2;
+                    pos.y = ind * ItemHeight+ItemHeight/2;
                     _item.anchoredPosition = pos;
                 }
 
@@ -150,10 +150,13 @@ public class ReelView : MonoBehaviour
 
         
 
-        // Ignored while any transition runs, but the 0.5s delay means two calls inside that delay
-        // both start a spin.
+        // Ignored while any transition runs; a second call inside the 0.5s delay starts the
+        // delay again instead of a second spin.
         if (!moving)
+        {
+            StopAllCoroutines();
             StartCoroutine(StartSpin_UP());
+        }
 
 
         

@@ -330,11 +330,13 @@ public class SlotMachineController : GameComponentBase, IGameComponent
 	}
 
 	/// <summary>
-	/// Changes the shared reel list in place. dictKey must be 0 or a key of dict; another value
-	/// throws KeyNotFoundException. The winning symbol goes at Count - 2.
+	/// Changes a copy of the reel list, so a losing spin stops on the reel's own symbols. dictKey
+	/// must be 0 or a key of dict; another value throws KeyNotFoundException. The winning symbol
+	/// goes at Count - 2.
 	/// </summary>
 	private List<string> SetSpecialSymbol(List<string> _symbols, int dictKey, ref string startSpecSymbol)
 	{
+		_symbols = new List<string>(_symbols);
 		_symbols[1] = startSpecSymbol;
 		if (dictKey == 0)
 		{

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using ru.evrevex.logic;
@@ -75,6 +76,19 @@ namespace Tests
 				game.Until(() => mgc.Active is FillRoom, "the host's FillRoom");
 				game.WaitFor("on_show_game_is_starting");
 			}
+		}
+
+		[Fact]
+		public void InvitePushAfterTheSceneWasBuiltAgainReachesOnlyTheNewGame()
+		{
+			var shown = new List<MainGameController>();
+			var first = TestScene.Start();
+			first.OnGlobalEvent += (sender, args) => { if (args.EventName == "on_show_system_invite_panel") shown.Add(first); };
+			var second = TestScene.Start();
+			second.OnGlobalEvent += (sender, args) => { if (args.EventName == "on_show_system_invite_panel") shown.Add(second); };
+			OneSignal.Deliver("Ann invites you", new Dictionary<string, object> { { "md", "invite" }, { "a", "Ann invites you" }, { "p", "0:black_spades:0:0:7" } }, false);
+			Engine.Step();
+			Assert.Equal(new[] { second }, shown);
 		}
 
 		[Fact]

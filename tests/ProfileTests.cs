@@ -15,6 +15,8 @@ public class ProfileTests
 		c.selfPlayer.Widgets[WidgetTypes.BALANCE_COINS].Do("refresh", 777);
 		c.selfPlayer.Widgets[WidgetTypes.BALANCE_DIAMONDS].Do("refresh", 3);
 		c.SaveSelfPlayer();
+		// The widgets keep their own entries; the profile holds the player alone.
+		Assert.DoesNotContain("Widgets", UnityEngine.PlayerPrefs.GetString("saved_player_profile"));
 
 		c = TestScene.Start(keepProfile: true);
 		var p = Assert.IsType<SelfPlayer>(c.selfPlayer);

@@ -4,7 +4,7 @@ namespace ru.evrevex.spades.models
 {
 	/// <summary>
 	/// A part of a player's profile, driven by Do("command", value...). Json.NET writes a widget
-	/// with its class name, so a slot typed IWidget (Player.Widgets) loads back as that class.
+	/// with its class name, so a slot typed IWidget loads back as that class.
 	/// </summary>
 	[JsonConverter(typeof(WidgetJsonConverter))]
 	public interface IWidget
