@@ -315,7 +315,7 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent {
 					break;
 				case "room_full":
 					if (items[1] == "1") {
-						Debug.Log("ID = " + PhotonNetwork.player.ID + " ready = " + PhotonNetwork.player.allProperties["ready"] + " ID = " + PhotonNetwork.player.ID);
+						Debug.Log("ID = " + PhotonNetwork.player.ID + " ready = " + PhotonNetwork.player.allProperties["ready"]);
 						for (int i = 0; i < PhotonNetwork.playerList.Length; i ++ ) {
 							// room_full(true) is queued only when the local player is not yet
 							// ready, so a ready player is not prompted again.

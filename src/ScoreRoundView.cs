@@ -223,9 +223,6 @@ public class ScoreRoundView : MonoBehaviour {
         {
             case 1:
             case 3:
-                redTeamSumStats[3].text = (sri.player1_bonus + sri.player3_bonus).ToString();
-                blueTeamSumStats[3].text = (sri.player2_bonus + sri.player4_bonus).ToString();
-                break;
             case 2:
             case 4:
                 redTeamSumStats[3].text = (sri.player1_bonus + sri.player3_bonus).ToString();
