@@ -49,17 +49,17 @@ namespace ru.evrevex.spades.ai
 
             // Prefer deadwood that is neither part of a possible set nor a possible run, since it
             // has the least chance of joining a meld.
-            List<Card> goodudweal = new List<Card>();
+            List<Card> isolatedDeadwood = new List<Card>();
             for (int i = 0; i < deadwoodCards.Count; i++)
             {
                 if (!gra.Is_In_Probability_Set(deadwoodCards, deadwoodCards[i]) && !gra.Is_In_Probability_Meld(deadwoodCards, deadwoodCards[i]))
                 {
-                    goodudweal.Add(deadwoodCards[i]);
+                    isolatedDeadwood.Add(deadwoodCards[i]);
                 }
             }
-            if (goodudweal.Count > 0)
+            if (isolatedDeadwood.Count > 0)
             {
-                return new object[] { goodudweal.OrderByDescending(x => x.Rank).First().CardId, string.Empty };
+                return new object[] { isolatedDeadwood.OrderByDescending(x => x.Rank).First().CardId, string.Empty };
             }
             // Otherwise drop the highest-rank deadwood; an empty id means there was nothing to
             // discard.
