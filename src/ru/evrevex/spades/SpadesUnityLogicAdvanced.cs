@@ -810,10 +810,9 @@ namespace ru.evrevex.spades
 							// Both lists are rebuilt from scratch on each reply.
 							Controller.topLeaderboard.Clear();
 							Controller.scoresLeaderboard.Clear();
-							// "rank" holds the player's username and currentID holds the player's
-							// rank. Rows are highlighted by comparing rank numbers.
-							var rank = (string) data["player"]["username"];
-							var currentID = (int) data["player"]["rank"];
+							// Rows are highlighted by comparing rank numbers.
+							var username = (string) data["player"]["username"];
+							var playerRank = (int) data["player"]["rank"];
 							JsonData top = data["top"];
 							for (int i = 0; i < top.Count; i++)
 							{
@@ -821,7 +820,7 @@ namespace ru.evrevex.spades
 									(int) top[i]["score"], (string) top[i]["username"],
 									(string) top[i]["avatar"],
 									(int) top[i]["exp"],
-									(int) top[i]["rank"] == currentID ? true : false));
+									(int) top[i]["rank"] == playerRank ? true : false));
 							}
 
 							JsonData scores = data["scores"];
@@ -836,7 +835,7 @@ namespace ru.evrevex.spades
 										(int) scores[i]["score"], (string) scores[i]["username"],
 										(string) scores[i]["avatar"],
 										(int)scores[i]["exp"],
-										(int) scores[i]["rank"] == currentID ? true : false));
+										(int) scores[i]["rank"] == playerRank ? true : false));
 								}
 							}
 
