@@ -169,17 +169,17 @@ namespace ru.evrevex.spades.helpers
 		private List<List<Card>> EnumerateAllMeldsBySets(List<Card> hand)
 		{
 			var all = EnumerateAllSets (hand);
-			var sets = EnumerateAllMelds (hand);
+			var melds = EnumerateAllMelds (hand);
 			
 			var result = new List<List<Card>> ();
 			if (all != null) {
 				result.AddRange (all);
 			}
 			
-			if (sets != null) {
-				foreach(List<Card> set in sets) {
+			if (melds != null) {
+				foreach(List<Card> meld in melds) {
 					bool add = true;
-					foreach(Card c in set) {
+					foreach(Card c in meld) {
 						// Mode 2 favours sets. A run is dropped if any of its cards has two or
 						// three same-rank partners in the hand.
 						if (Is_In_A_3set (hand, c) || Is_In_A_4set (hand, c)) {
@@ -188,7 +188,7 @@ namespace ru.evrevex.spades.helpers
 						}
 					}
 					if(add){
-						result.Add(set);
+						result.Add(meld);
 					}
 				}
 			}
