@@ -128,8 +128,7 @@ namespace ru.evrevex.spades.helpers
 					result.Add(new List<Card>(){fourCards[3], fourCards[0], fourCards[1]});
 				} else if (Is_In_A_3set (hand, hand [i])) {
 					// Three
-					var arr3 = hand.Where (x => x.Rank == hand [i].Rank).ToList();
-					result.Add(arr3);
+					result.Add(hand.Where (x => x.Rank == hand [i].Rank).ToList());
 				}
 			}
 			
@@ -248,9 +247,7 @@ namespace ru.evrevex.spades.helpers
 			// than all points.
 			int mldres = ExamineMelds(handInMelds) + Points(handInDeadwood);
 			
-			int ret = Mathf.Min (res, mldres);
-			
-			return ret;
+			return Mathf.Min (res, mldres);
 		}
 		
 		/// <summary>
@@ -532,8 +529,7 @@ namespace ru.evrevex.spades.helpers
 				temp [key] = groupsToClean [i];
 			}
 			
-			var result = temp.Values.OrderBy (x => x [0].Rank).ToList ();
-			return result;
+			return temp.Values.OrderBy (x => x [0].Rank).ToList ();
 		}
 		
 		public List<Card> Sorting (List<Card> cards, int sortingMode = 1)
