@@ -40,14 +40,12 @@ namespace ru.evrevex.spades.helpers
 			var firstFromStock = deck.First();
 			deck.Remove(firstFromStock);
 
-			var dealResponse = new DealResponse
+			return new DealResponse
 				{
 					deck = deck,
 					hands = hands,
 					discard = new List<string> { firstFromStock }
 				};
-
-			return dealResponse;
 		}
 
 		public DrawResponse Draw(int playerId, List<Card> hand, List<string> stock, List<string> discard, int drawTarget, GinRummyActions gra)
@@ -153,7 +151,7 @@ namespace ru.evrevex.spades.helpers
 			int p1Score = game.player1_score + player1Round;
 			int p2Score = game.player2_score + player2Round;
 
-			var knockResponse = new KnockResponse
+			return new KnockResponse
 				{
 					knocker_id = round.knocker_id,
 					knock_type = knockType,
@@ -174,8 +172,6 @@ namespace ru.evrevex.spades.helpers
 					player1_game_score = p1Score,
 					player2_game_score = p2Score
 				};
-
-			return knockResponse;
 		}
 	}
 }
