@@ -22,8 +22,7 @@ namespace ru.evrevex.spades
         /// </summary>
         public override Type BindToType(string assemblyName, string typeName)
         {
-            string resultTypeName = typeName;
-            return Type.GetType(resultTypeName, true);
+            return Type.GetType(typeName, true);
         }
 
     }
