@@ -130,7 +130,7 @@ namespace ru.evrevex.utils {
 			object result = null;
 			
 			for( int i = 0; i < array.Length; i++ ) {
-				result = reduceDelegate( result, (T)array[i], i );
+				result = reduceDelegate( result, array[i], i );
 			}
 			
 			return result;
@@ -276,7 +276,7 @@ namespace ru.evrevex.utils {
 				
 				// The property must exist on each element's runtime type. Otherwise GetProperty
 				// gives null and the call throws.
-				result[i] = (object) array[i].GetType().GetProperty(propertyName).GetValue(array[i], null);
+				result[i] = array[i].GetType().GetProperty(propertyName).GetValue(array[i], null);
 			}
 			
 			return result;
