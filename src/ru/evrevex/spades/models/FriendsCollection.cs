@@ -39,7 +39,7 @@ namespace ru.evrevex.spades.models
                     (bool)data["friends_online"][i]["new"]);
                 if (!Models.Exists(m => m.Id == f.Id))
                 {
-                    Models.Add((IMFGModel)f);
+                    Models.Add(f);
                     OnAdded.Invoke(new object[] { f });
                 }
                 tmpFriends.Add((int)data["friends_online"][i]["id"]);
@@ -54,7 +54,7 @@ namespace ru.evrevex.spades.models
                     -1, (bool)data["friends_offline"][j]["new"]);
                 if (!Models.Exists(m => m.Id == f2.Id))
                 {
-                    Models.Add((IMFGModel)f2);
+                    Models.Add(f2);
                     OnAdded.Invoke(new object[] { f2 });
                 }
                 tmpFriends.Add((int)data["friends_offline"][j]["id"]);
@@ -69,7 +69,7 @@ namespace ru.evrevex.spades.models
                     (int)data["ignore"][k]["status"], false);
                 if (!Models.Exists(m => m.Id == f3.Id))
                 {
-                    Models.Add((IMFGModel)f3);
+                    Models.Add(f3);
                     OnAdded.Invoke(new object[] { f3 });
                 }
                 tmpFriends.Add((int)data["ignore"][k]["id"]);
