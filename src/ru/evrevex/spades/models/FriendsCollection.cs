@@ -46,31 +46,31 @@ namespace ru.evrevex.spades.models
             }
             for (int j = 0; j < data["friends_offline"].Count; j++)
             {
-                FriendModel f2 = new FriendModel(
+                FriendModel f = new FriendModel(
                     (int)data["friends_offline"][j]["id"],
                     MFGTypes.FRIENDLIST_ITEM,
                     (string)data["friends_offline"][j]["username"],
                     (string)data["friends_offline"][j]["avatar"],
                     -1, (bool)data["friends_offline"][j]["new"]);
-                if (!Models.Exists(m => m.Id == f2.Id))
+                if (!Models.Exists(m => m.Id == f.Id))
                 {
-                    Models.Add(f2);
-                    OnAdded.Invoke(new object[] { f2 });
+                    Models.Add(f);
+                    OnAdded.Invoke(new object[] { f });
                 }
                 tmpFriends.Add((int)data["friends_offline"][j]["id"]);
             }
             for (int k = 0; k < data["ignore"].Count; k++)
             {
-                FriendModel f3 = new FriendModel(
+                FriendModel f = new FriendModel(
                     (int)data["ignore"][k]["id"],
                     MFGTypes.BLACKLIST_ITEM,
                     (string)data["ignore"][k]["username"],
                     (string)data["ignore"][k]["avatar"],
                     (int)data["ignore"][k]["status"], false);
-                if (!Models.Exists(m => m.Id == f3.Id))
+                if (!Models.Exists(m => m.Id == f.Id))
                 {
-                    Models.Add(f3);
-                    OnAdded.Invoke(new object[] { f3 });
+                    Models.Add(f);
+                    OnAdded.Invoke(new object[] { f });
                 }
                 tmpFriends.Add((int)data["ignore"][k]["id"]);
             }
