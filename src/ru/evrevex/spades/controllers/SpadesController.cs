@@ -93,15 +93,15 @@ namespace ru.evrevex.spades.controllers {
         }
 
         public void Deal() {
-            // Deal and knock requests go out only when the game type is 0.
-            if ((int)mainController.game.gameType == 0) {
+            // Deal and knock requests go out only in a single game.
+            if (mainController.game.gameType == GameTypes.SINGLE) {
                 DealResponse response = spadesActions.Deal();
                 mainController.dealResponseQueue.Enqueue( response );
             }
         }
 
         public void Knock( Dictionary<int, LogicContainer> logics, Round round, Game game) {
-            if ((int)mainController.game.gameType == 0) {
+            if (mainController.game.gameType == GameTypes.SINGLE) {
                 KnockResponse response = spadesActions.Knock( logics, round, game, ginRummyActions );
                 mainController.knockResponseQueue.Enqueue( response );
             }
