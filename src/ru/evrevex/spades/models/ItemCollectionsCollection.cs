@@ -91,7 +91,7 @@ namespace ru.evrevex.spades.models
         private void HandleOnChangedNotRead(object[] args)
         {
             Debug.Log("OnChangedNotRead");
-            if ((int)args[2] != 5)
+            if ((MFGTypes)args[2] != MFGTypes.COLLECTIONS_COMPLETED)
             {
                 controller.photonRequestQueue.Enqueue(new AckMailCmd(controller, new int[] { (int)args[1] }, 1, false));
             }
@@ -113,7 +113,7 @@ namespace ru.evrevex.spades.models
             int c = 0;
             foreach (IMFGModel mail in Models)
             {
-                if ((int)mail.Type == 0)
+                if (mail.Type == MFGTypes.SYSTEM)
                 {
                     systemMailIds = systemMailIds + mail.Id + ",";
                     c++;

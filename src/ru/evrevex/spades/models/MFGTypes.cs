@@ -1,9 +1,8 @@
 namespace ru.evrevex.spades.models
 {
 	/// <summary>
-	/// Kinds of mail and friend entries. SYSTEM must be 0 (MailCollection, GetSystemMailId) and
-	/// COLLECTIONS_COMPLETED 5 (ItemCollectionsCollection acks every collection mail but that one,
-	/// whose reward is claimed instead).
+	/// Kinds of mail and friend entries. ItemCollectionsCollection acks every collection mail but
+	/// a COLLECTIONS_COMPLETED one, whose reward is claimed instead.
 	/// </summary>
 	public enum MFGTypes
 	{
