@@ -64,7 +64,7 @@ public class BookView : GameComponentBase
     {
         while (currentCountCard < COUNT_CARD)
         {
-            GameObject newCard = Instantiate(cardPrefab) as GameObject;
+            GameObject newCard = Instantiate(cardPrefab);
             newCard.transform.SetParent(container, false);
             newCard.tag = "Book";
             cards[currentCountCard] = newCard.GetComponent<CardView>();

@@ -54,7 +54,7 @@ public partial class DeckView : GameComponentBase, IGameComponent
     {
         while (currentCountCard < COUNT_CARD)
         {
-            GameObject newCard = (GameObject)Instantiate(cardPrefab);
+            GameObject newCard = Instantiate(cardPrefab);
             newCard.transform.SetParent(container,false);
           
             cards.Add(newCard.GetComponent<FlatCardView>());

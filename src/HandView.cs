@@ -122,7 +122,7 @@ public class HandView : GameComponentBase, IGameComponent
     {
         while (currentCountCard < COUNT_CARD)
         {
-            GameObject newCard = Instantiate(cardPrefab) as GameObject;
+            GameObject newCard = Instantiate(cardPrefab);
             newCard.transform.SetParent(cardContainer.transform, false);
 
             cards.Add(newCard.GetComponent<CardView>());
@@ -508,7 +508,7 @@ public class HandView : GameComponentBase, IGameComponent
         // Adds at most one view per call, so the shown hand can grow by only one card at a time.
         if (count > cards.Count)
         {
-            GameObject newCard = Instantiate(cardPrefab) as GameObject;
+            GameObject newCard = Instantiate(cardPrefab);
             newCard.transform.SetParent(cardContainer.transform, false);
 
             //--- Инициализация
