@@ -88,7 +88,7 @@ public partial class DeckView : GameComponentBase, IGameComponent
         // Cards 6–11 go to hand slot 1 and cards 18–23 to slot 3, matching the ranges dealt in
         // PlayDrawAnimation.
         PlayAlphaAnimation(6, 12, 1);
-        PlayAlphaAnimation(18, 24, 3);
+        PlayAlphaAnimation(18, COUNT_CARD, 3);
 
         // Raised right after the moves start, not after they finish.
         OnResult(this, new LogicEventArgs("EventOnDrawCompleted"));

@@ -267,7 +267,7 @@ public class HandView : GameComponentBase, IGameComponent
         for (int i = 0; i < cardList.Length; i++)
         {
             // Cards sit CARD_WIDTH - 80 = 156 apart, so each overlaps the next by 80.
-            cardList[i].transform.localPosition = new Vector3(cardEdgeLeftPosition.localPosition.x + (CARD_WIDTH-80) * i, 0f, cardList[i].transform.localPosition.z);
+            cardList[i].transform.localPosition = new Vector3(cardEdgeLeftPosition.localPosition.x + (CARD_WIDTH-SPACING) * i, 0f, cardList[i].transform.localPosition.z);
             cardList[i].GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
             cardList[i].tag = "MyHand";
         }
@@ -283,13 +283,13 @@ public class HandView : GameComponentBase, IGameComponent
 
         // Shifts the row right by half the width freed by missing cards, which keeps it centred.
         // For example, 10 views and 8 ids give 2 * 156 / 2 = 156.
-        float extraDx = (cards.Count - ((List<string>)args[0]).Count) * (CARD_WIDTH - 80) / 2;
+        float extraDx = (cards.Count - ((List<string>)args[0]).Count) * (CARD_WIDTH - SPACING) / 2;
 
         CardView[] cardList = cardContainer.GetComponentsInChildren<CardView>();
 
         for (int i = 0; i < cardList.Length; i++)
         {
-            Vector3 end = new Vector3(cardEdgeLeftPosition.localPosition.x + (CARD_WIDTH - 80) * i + extraDx, cardList[i].transform.localPosition.y, cardList[i].transform.localPosition.z);
+            Vector3 end = new Vector3(cardEdgeLeftPosition.localPosition.x + (CARD_WIDTH - SPACING) * i + extraDx, cardList[i].transform.localPosition.y, cardList[i].transform.localPosition.z);
             cardList[i].InitTransition(end, 0.2f);
         }
     }
@@ -304,7 +304,7 @@ public class HandView : GameComponentBase, IGameComponent
 
         // Centres the fan against a full hand of COUNT_CARD. With 7 cards the shift is 3 * 156 / 2
         // = 234; integer division happens before the float conversion.
-        float extraDx = (COUNT_CARD - cardList.Length) * (CARD_WIDTH - 80) / 2;
+        float extraDx = (COUNT_CARD - cardList.Length) * (CARD_WIDTH - SPACING) / 2;
 
         if (cardList.Length == 0)
         {
@@ -339,7 +339,7 @@ public class HandView : GameComponentBase, IGameComponent
             // Rotate is relative, so the current angle is subtracted to land exactly on z.
             cardList[i].transform.Rotate(v);
 
-            Vector3 end = new Vector3(cardEdgeLeftPosition.localPosition.x + (CARD_WIDTH - 80) * i + (extraDx), extraDy[cardList.Length - 1][i], 0f);
+            Vector3 end = new Vector3(cardEdgeLeftPosition.localPosition.x + (CARD_WIDTH - SPACING) * i + (extraDx), extraDy[cardList.Length - 1][i], 0f);
             cardList[i].InitTransition(end, 0.2f);
         }
     }
