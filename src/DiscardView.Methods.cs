@@ -65,7 +65,7 @@ public partial class DiscardView : GameComponentBase, IGameComponent
         card.transform.localScale = new Vector2(0.85f, 0.85f);
         card.transform.eulerAngles = container.eulerAngles;
 
-        card.SetSprite(((CardView)args[0]).model.CardId);
+        card.SetSprite(card.model.CardId);
 
         OnResult(this, new LogicEventArgs("end_fast_refresh_discard"));
     }

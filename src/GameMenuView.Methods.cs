@@ -129,7 +129,7 @@ public partial class GameMenuView : AssignerBase, IAssigner {
             case ("sound"):
             case ("music"):
             case ("vibration"):
-                SetOptions((string)nameOptions, (bool)args[1]);
+                SetOptions(nameOptions, (bool)args[1]);
                 break;
         }
     }

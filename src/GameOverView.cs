@@ -77,16 +77,16 @@ public partial class GameOverView : GameComponentBase, IGameComponent
             timerText.SetActive(false);
 
             // Only y changes; x keeps its editor value.
-            textToChangePosition[0].anchoredPosition = new Vector2(textToChangePosition[0].anchoredPosition.x, (float)posYSingle[0]);
-            textToChangePosition[1].anchoredPosition = new Vector2(textToChangePosition[1].anchoredPosition.x, (float)posYSingle[1]);
+            textToChangePosition[0].anchoredPosition = new Vector2(textToChangePosition[0].anchoredPosition.x, posYSingle[0]);
+            textToChangePosition[1].anchoredPosition = new Vector2(textToChangePosition[1].anchoredPosition.x, posYSingle[1]);
         }
         else
         {
             timer.SetActive(true);
             timerText.SetActive(true);
 
-            textToChangePosition[0].anchoredPosition = new Vector2(textToChangePosition[0].anchoredPosition.x, (float)posYOnline[0]);
-            textToChangePosition[1].anchoredPosition = new Vector2(textToChangePosition[1].anchoredPosition.x, (float)posYOnline[1]);
+            textToChangePosition[0].anchoredPosition = new Vector2(textToChangePosition[0].anchoredPosition.x, posYOnline[0]);
+            textToChangePosition[1].anchoredPosition = new Vector2(textToChangePosition[1].anchoredPosition.x, posYOnline[1]);
         }
 
     }

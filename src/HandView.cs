@@ -706,7 +706,7 @@ public class HandView : GameComponentBase, IGameComponent
         // mainList order. Every id must exist in cards, or [0] throws.
         for (int i = mainList.Count - 1; i >= 0; i--)
         {
-            CardView currentCardItem = cards.Where(x => (string)x.model.CardId == (string)mainList[i].CardId).ToList()[0];
+            CardView currentCardItem = cards.Where(x => x.model.CardId == mainList[i].CardId).ToList()[0];
             currentCardItem.transform.SetAsFirstSibling();
         }
 
