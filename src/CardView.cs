@@ -78,7 +78,6 @@ public class CardView : MonoBehaviour
 
     public void SetSprite(string cardId)
     {
-        string info = cardId;
         try
         {
             cardFrankCreator.SetCard(cardId);
@@ -91,7 +90,6 @@ public class CardView : MonoBehaviour
 
     public void SetBack()
     {
-        string info = "Back";
         try
         {
             cardFrankCreator.SetBack();

@@ -38,10 +38,7 @@ public partial class FlatCardView : MonoBehaviour
     {
         f_rotate = 0f;
 
-        Quaternion returnVal;
-
-        returnVal = rectTransform.rotation;
-        startRotate = returnVal.eulerAngles;
+        startRotate = rectTransform.rotation.eulerAngles;
 
         endRotate = end;
 
