@@ -91,15 +91,15 @@ public class AchievementItemView : MonoBehaviour
                 headerItemText.text = TextManager.GetString("achievement " + titleItem);
                 // iconSprites needs at least five entries. A positive value gets a "+" prefix, a
                 // negative value prints its own minus sign, and zero shows the star with no text.
-                int num = (int)args[0];
-                if (num > 0)
+                int rating = (int)args[0];
+                if (rating > 0)
                 {
-                    resultText.text = "+" + num;
+                    resultText.text = "+" + rating;
                     iconImage.sprite = iconSprites[2];
                 }
-                else if (num < 0)
+                else if (rating < 0)
                 {
-                    resultText.text = num + "";
+                    resultText.text = rating + "";
                     iconImage.sprite = iconSprites[3];
                 }
                 else

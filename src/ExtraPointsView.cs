@@ -79,17 +79,17 @@ public class ExtraPointsView : MonoBehaviour
 
         // Bob cycle is 4 × 0.2 s = 0.8 s and loops forever; it must be killed when the fade ends
         // or it keeps fighting the move tween.
-        Sequence s1 = DOTween.Sequence();
-        s1.Append(rectTransform.DOLocalMoveY(-10, 0.2f));
-        s1.Append(rectTransform.DOLocalMoveY(0, 0.2f));
-        s1.Append(rectTransform.DOLocalMoveY(10, 0.2f));
-        s1.Append(rectTransform.DOLocalMoveY(0, 0.2f));
-        s1.SetLoops(-1);
-        Sequence s = DOTween.Sequence();
-        s.SetDelay(0.1f);
-        s.Append(image.DOColor(new Color32(255, 255, 255, 255), 2)).OnComplete(() =>
+        Sequence bob = DOTween.Sequence();
+        bob.Append(rectTransform.DOLocalMoveY(-10, 0.2f));
+        bob.Append(rectTransform.DOLocalMoveY(0, 0.2f));
+        bob.Append(rectTransform.DOLocalMoveY(10, 0.2f));
+        bob.Append(rectTransform.DOLocalMoveY(0, 0.2f));
+        bob.SetLoops(-1);
+        Sequence fade = DOTween.Sequence();
+        fade.SetDelay(0.1f);
+        fade.Append(image.DOColor(new Color32(255, 255, 255, 255), 2)).OnComplete(() =>
         {
-            s1.Kill();
+            bob.Kill();
             // SIZE
             rectTransform.DOScale(new Vector3(0.2f, 0.2f, 0.2f), 0.75f);
             // MOVE
