@@ -1,5 +1,4 @@
 using UnityEngine;
-using CardModelNS = ru.evrevex.spades.models.Card;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public class CardView : MonoBehaviour
 {
-    public CardModelNS model;
+    public Card model;
     public Animation animation;
     public CardFrankCreator cardFrankCreator;
     private RectTransform rectTransform;
