@@ -284,7 +284,7 @@ public class IngameTimeBonusView : GameComponentBase, IGameComponent
     {
         while(currentCoinsCount < 10)
         {
-            GameObject newCoins = (GameObject)Instantiate(coin);
+            GameObject newCoins = Instantiate(coin);
             newCoins.transform.SetParent(parent, false);
             newCoins.transform.localPosition = coinStartPosition.localPosition;
 

@@ -63,7 +63,7 @@ public class LeaderboardComponentView : GameComponentBase, IGameComponent
 
     private void CreateItem(LeaderboardItemModel record)
     {
-        GameObject newItemGo = (GameObject)Instantiate(itemPrefab);
+        GameObject newItemGo = Instantiate(itemPrefab);
         // Each item is named from the collection size, not its own index, so all items get the
         // same name.
         newItemGo.name = "item_" + (collection.Count - 1);
