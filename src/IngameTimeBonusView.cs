@@ -288,12 +288,12 @@ public class IngameTimeBonusView : GameComponentBase, IGameComponent
             newCoins.transform.SetParent(parent, false);
             newCoins.transform.localPosition = coinStartPosition.localPosition;
 
-            ParabolaTransition tmp = newCoins.GetComponent<ParabolaTransition>();
-            coins.Add(tmp);
+            ParabolaTransition transition = newCoins.GetComponent<ParabolaTransition>();
+            coins.Add(transition);
 
             currentCoinsCount++;
-            tmp.OnEndTransition += HandleOnEndTransition;
-            tmp.InitTransition(coinEndPosition.localPosition);
+            transition.OnEndTransition += HandleOnEndTransition;
+            transition.InitTransition(coinEndPosition.localPosition);
 
             // A new coin is created every 0.02 seconds, 10 in all.
             yield return new WaitForSeconds(0.02f);
