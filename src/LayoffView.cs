@@ -71,10 +71,10 @@ public class LayoffView : MonoBehaviour
             GameObject newCard = Instantiate<GameObject>(cardPrefab);
             newCard.transform.SetParent(container.transform, false);
             CardView cv = newCard.GetComponent<CardView>();
-            CardView _cv = deadwoodCards[i];
+            CardView deadwoodCard = deadwoodCards[i];
             // перемещение в начало к котловым картам
-            Debug.Log(_cv.transform.position);
-            cv.transform.position = _cv.transform.position;
+            Debug.Log(deadwoodCard.transform.position);
+            cv.transform.position = deadwoodCard.transform.position;
             cv.GetComponent<RectTransform>().localScale = new Vector2(0.6f, 0.6f);
             cv.SetSprite(cardsId[i]);
             cv.name = cardsId[i];
