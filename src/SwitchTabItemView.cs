@@ -43,11 +43,11 @@ public class SwitchTabItemView : MonoBehaviour
 
     public void SetTitle(string title)
     {
-        string title1 = TextManager.GetString(title);
+        string localizedTitle = TextManager.GetString(title);
         // Both title texts, for the active and inactive states, get the same string; titles needs
         // at least two entries.
-        titles[0].text = title1;
-        titles[1].text = title1;
+        titles[0].text = localizedTitle;
+        titles[1].text = localizedTitle;
     }
 
     public void SetIconTab(Sprite spr)
