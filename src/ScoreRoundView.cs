@@ -192,12 +192,12 @@ public class ScoreRoundView : MonoBehaviour {
 
         int dif = 0;
         // Team one is always players 1 and 3 in these sums, whatever the viewer's seat.
-        int p1 = (sri.player1_bid == -1 ? 0 : sri.player1_bid) + (sri.player3_bid == -1 ? 0 : sri.player3_bid);
-        int p2 = sri.player1_taken + sri.player3_taken;
+        int bidSum = (sri.player1_bid == -1 ? 0 : sri.player1_bid) + (sri.player3_bid == -1 ? 0 : sri.player3_bid);
+        int takenSum = sri.player1_taken + sri.player3_taken;
 
-        redTeamSumStats[0].text = p1.ToString();
-        redTeamSumStats[1].text = p2.ToString();
-        dif = p2 - p1;
+        redTeamSumStats[0].text = bidSum.ToString();
+        redTeamSumStats[1].text = takenSum.ToString();
+        dif = takenSum - bidSum;
         // Only surplus tricks are shown; e.g. bid 7, taken 9 gives 2, and taken 5 gives 0.
         if (dif < 0) dif = 0;
         redTeamSumStats[2].text = dif.ToString();
@@ -206,12 +206,12 @@ public class ScoreRoundView : MonoBehaviour {
 
       
 
-        p1 = (sri.player2_bid == -1 ? 0 : sri.player2_bid) + (sri.player4_bid == -1? 0 : sri.player4_bid);
-        p2 = sri.player2_taken + sri.player4_taken;
+        bidSum = (sri.player2_bid == -1 ? 0 : sri.player2_bid) + (sri.player4_bid == -1? 0 : sri.player4_bid);
+        takenSum = sri.player2_taken + sri.player4_taken;
 
-        blueTeamSumStats[0].text = p1.ToString();
-        blueTeamSumStats[1].text = p2.ToString();
-        dif = p2 - p1;
+        blueTeamSumStats[0].text = bidSum.ToString();
+        blueTeamSumStats[1].text = takenSum.ToString();
+        dif = takenSum - bidSum;
         if (dif < 0) dif = 0;
         blueTeamSumStats[2].text = dif.ToString();
         blueTeamSumStats[4].text = sri.team2_round_points.ToString();
@@ -246,8 +246,8 @@ public class ScoreRoundView : MonoBehaviour {
             {
                 // The object name is the localization key, so renaming a text object changes the
                 // string it shows.
-                string kostyl = item.name;
-                item.text = TextManager.GetString(kostyl);
+                string key = item.name;
+                item.text = TextManager.GetString(key);
             }
         }
     }
