@@ -35,37 +35,37 @@ public class ScoreRoundView : MonoBehaviour {
     {
         Debug.Log("PhotonNetwork.player.ID >> " + PhotonNetwork.player.ID);
         // An ID of -1 is treated as seat 4.
-        int numb = PhotonNetwork.player.ID == -1 ? 4 : PhotonNetwork.player.ID;
+        int seat = PhotonNetwork.player.ID == -1 ? 4 : PhotonNetwork.player.ID;
         // Names and levels are translated from seats 1..4, but avatars below from 0..3; the input
         // arrays must suit the indices NewIndexTranslator returns for each.
         string[] playerNames = new string[]
         {
-            _names[MainSettings.NewIndexTranslator(1, numb)],
-            _names[MainSettings.NewIndexTranslator(2, numb)],
-            _names[MainSettings.NewIndexTranslator(3, numb)],
-            _names[MainSettings.NewIndexTranslator(4, numb)],
+            _names[MainSettings.NewIndexTranslator(1, seat)],
+            _names[MainSettings.NewIndexTranslator(2, seat)],
+            _names[MainSettings.NewIndexTranslator(3, seat)],
+            _names[MainSettings.NewIndexTranslator(4, seat)],
         };
 
         int[] playerLevels = new int[]
         {
-            _levels[MainSettings.NewIndexTranslator(1, numb)],
-            _levels[MainSettings.NewIndexTranslator(2, numb)],
-            _levels[MainSettings.NewIndexTranslator(3, numb)],
-            _levels[MainSettings.NewIndexTranslator(4, numb)],
+            _levels[MainSettings.NewIndexTranslator(1, seat)],
+            _levels[MainSettings.NewIndexTranslator(2, seat)],
+            _levels[MainSettings.NewIndexTranslator(3, seat)],
+            _levels[MainSettings.NewIndexTranslator(4, seat)],
         };
 
         Sprite[] _spr = new Sprite[]
         {
-            _avatars[MainSettings.NewIndexTranslator(0, numb)],
-            _avatars[MainSettings.NewIndexTranslator(1, numb)],
-            _avatars[MainSettings.NewIndexTranslator(2, numb)],
-            _avatars[MainSettings.NewIndexTranslator(3, numb)],
+            _avatars[MainSettings.NewIndexTranslator(0, seat)],
+            _avatars[MainSettings.NewIndexTranslator(1, seat)],
+            _avatars[MainSettings.NewIndexTranslator(2, seat)],
+            _avatars[MainSettings.NewIndexTranslator(3, seat)],
         };
 
         // Odd seats swap the first and second and the third and fourth slots, so the same panel
         // positions show the viewer's team consistently; any other seat value leaves the panels
         // unchanged.
-        switch (numb)
+        switch (seat)
         {
             case 1:
             case 3:
@@ -128,7 +128,7 @@ public class ScoreRoundView : MonoBehaviour {
 
     public void ShowScoreRound(ScoreRoundInfo sri, int currentIndex, int count)
     {
-        int numb = PhotonNetwork.player.ID == -1 ? 4 : PhotonNetwork.player.ID;
+        int seat = PhotonNetwork.player.ID == -1 ? 4 : PhotonNetwork.player.ID;
 
         // currentIndex is zero-based; e.g. 0 of 5 shows hand 1 of 5.
         currentIndexStat.text = TextManager.GetString("HAND") + (currentIndex + 1) + TextManager.GetString("OF") + count;
@@ -148,43 +148,43 @@ public class ScoreRoundView : MonoBehaviour {
         string[] taken = new string[] { sri.player1_taken.ToString(), sri.player2_taken.ToString(), sri.player3_taken.ToString(), sri.player4_taken.ToString() };
         string[] bonus = new string[] { sri.player1_bonus.ToString(), sri.player2_bonus.ToString(), sri.player3_bonus.ToString(), sri.player4_bonus.ToString() };
 
-        if (numb == 2 || numb == 4)
+        if (seat == 2 || seat == 4)
         {
-            player1Stats[0].text = bid[MainSettings.NewIndexTranslator(0, numb)];
-            player1Stats[1].text = taken[MainSettings.NewIndexTranslator(0, numb)];
+            player1Stats[0].text = bid[MainSettings.NewIndexTranslator(0, seat)];
+            player1Stats[1].text = taken[MainSettings.NewIndexTranslator(0, seat)];
             // Bonus is read by fixed player number here, unlike bid and taken, which go through
             // the seat translation.
             player1Stats[2].text = sri.player1_bonus.ToString();
 
-            player2Stats[0].text = bid[MainSettings.NewIndexTranslator(1, numb)];
-            player2Stats[1].text = taken[MainSettings.NewIndexTranslator(1, numb)];
+            player2Stats[0].text = bid[MainSettings.NewIndexTranslator(1, seat)];
+            player2Stats[1].text = taken[MainSettings.NewIndexTranslator(1, seat)];
             player2Stats[2].text = sri.player2_bonus.ToString();
 
-            player3Stats[0].text = bid[MainSettings.NewIndexTranslator(2, numb)];
-            player3Stats[1].text = taken[MainSettings.NewIndexTranslator(2, numb)];
+            player3Stats[0].text = bid[MainSettings.NewIndexTranslator(2, seat)];
+            player3Stats[1].text = taken[MainSettings.NewIndexTranslator(2, seat)];
             player3Stats[2].text = sri.player3_bonus.ToString();
 
-            player4Stats[0].text = bid[MainSettings.NewIndexTranslator(3, numb)];
-            player4Stats[1].text = taken[MainSettings.NewIndexTranslator(3, numb)];
+            player4Stats[0].text = bid[MainSettings.NewIndexTranslator(3, seat)];
+            player4Stats[1].text = taken[MainSettings.NewIndexTranslator(3, seat)];
             player4Stats[2].text = sri.player4_bonus.ToString();
         }
-        else if (numb == 1 || numb == 3)
+        else if (seat == 1 || seat == 3)
         {
-            player1Stats[0].text = bid[MainSettings.NewIndexTranslator(1, numb)];
-            player1Stats[1].text = taken[MainSettings.NewIndexTranslator(1, numb)];
+            player1Stats[0].text = bid[MainSettings.NewIndexTranslator(1, seat)];
+            player1Stats[1].text = taken[MainSettings.NewIndexTranslator(1, seat)];
             // Odd seats swap the rows in pairs, matching the panel order set in SetPlayers.
             player1Stats[2].text = sri.player2_bonus.ToString();
 
-            player2Stats[0].text = bid[MainSettings.NewIndexTranslator(0, numb)];
-            player2Stats[1].text = taken[MainSettings.NewIndexTranslator(0, numb)];
+            player2Stats[0].text = bid[MainSettings.NewIndexTranslator(0, seat)];
+            player2Stats[1].text = taken[MainSettings.NewIndexTranslator(0, seat)];
             player2Stats[2].text = sri.player1_bonus.ToString();
 
-            player3Stats[0].text = bid[MainSettings.NewIndexTranslator(3, numb)];
-            player3Stats[1].text = taken[MainSettings.NewIndexTranslator(3, numb)];
+            player3Stats[0].text = bid[MainSettings.NewIndexTranslator(3, seat)];
+            player3Stats[1].text = taken[MainSettings.NewIndexTranslator(3, seat)];
             player3Stats[2].text = sri.player4_bonus.ToString();
 
-            player4Stats[0].text = bid[MainSettings.NewIndexTranslator(2, numb)];
-            player4Stats[1].text = taken[MainSettings.NewIndexTranslator(2, numb)];
+            player4Stats[0].text = bid[MainSettings.NewIndexTranslator(2, seat)];
+            player4Stats[1].text = taken[MainSettings.NewIndexTranslator(2, seat)];
             player4Stats[2].text = sri.player3_bonus.ToString();
 
         }
@@ -219,7 +219,7 @@ public class ScoreRoundView : MonoBehaviour {
 
         // Like the sums above, red is team one's bonus sum and blue team two's; any other seat
         // value leaves index 3 unchanged.
-        switch (numb)
+        switch (seat)
         {
             case 1:
             case 3:
