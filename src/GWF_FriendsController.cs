@@ -89,7 +89,7 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
 		// currentCount indexes both lists, so friends must hold exactly currentCount views when
 		// the loop starts; Hide, which Show calls first, empties it. One view is added per frame.
 		while (this.currentCount < this.models.Count) {
-			GameObject newRoom = (GameObject)Instantiate (this.friendPrefab);
+			GameObject newRoom = Instantiate (this.friendPrefab);
 			newRoom.transform.SetParent (this.content, false);
 			this.friends.Add (newRoom.GetComponent<GWF_FriendView>());
 

@@ -55,7 +55,7 @@ public class GWF_RoomsController : GameComponentBase, IGameComponent
 	private IEnumerator AutoGenerationRooms()
 	{
 		while (this.currentCount < COUNT) {
-			GameObject newRoom = (GameObject)Instantiate (this.roomPrefab);
+			GameObject newRoom = Instantiate (this.roomPrefab);
 			newRoom.transform.SetParent (this.content, false);
 			this.rooms.Add (newRoom.GetComponent<GWF_RoomView>());
 

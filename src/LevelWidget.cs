@@ -75,7 +75,7 @@ public class LevelWidget : Widget
             // XpToLvl.
             case "refresh":
                 Points = (int)args[1];
-                Level = (int)MyXpController.Instance.XpToLvl(points);
+                Level = MyXpController.Instance.XpToLvl(points);
                 Debug.LogError("points = " + points + " old points = " + oldPoints + " lvl = " + level + " old lvl = " + oldLevel);
                 Save();
                 break;
