@@ -231,16 +231,15 @@ public class GiftFactory : MonoBehaviour
     /// </summary>
     public Sprite GetGiftSprite(string id)
     { 
-        // Here senderId holds the category number and targetId holds the item id.
-        int senderId = int.Parse(id.Split(new char[] { '_' })[0]);
-        string targetId = id.Split(new char[] { '_' })[1];
+        int categoryId = int.Parse(id.Split(new char[] { '_' })[0]);
+        string itemId = id.Split(new char[] { '_' })[1];
         foreach (KeyValuePair<string, submodel> pair in mainDict)
         {
-            if (pair.Value.id == senderId)
+            if (pair.Value.id == categoryId)
             {
                 for (int i = 0; i < pair.Value.items.Length; i++)
                 {
-                    if (pair.Value.items[i][0] == targetId)
+                    if (pair.Value.items[i][0] == itemId)
                     {
                         switch (pair.Key)
                         {
@@ -314,15 +313,15 @@ public class GiftFactory : MonoBehaviour
     /// </summary>
     public string GetName(string id)
     {
-        int senderId = int.Parse(id.Split(new char[] { '_' })[0]);
-        string targetId = id.Split(new char[] { '_' })[1];
+        int categoryId = int.Parse(id.Split(new char[] { '_' })[0]);
+        string itemId = id.Split(new char[] { '_' })[1];
         foreach (KeyValuePair<string, submodel> pair in mainDict)
         {
-            if (pair.Value.id == senderId)
+            if (pair.Value.id == categoryId)
             {
                 for (int i = 0; i < pair.Value.items.Length; i++)
                 {
-                    if (pair.Value.items[i][0] == targetId)
+                    if (pair.Value.items[i][0] == itemId)
                     {
                         return pair.Value.items[i][1];
                     }
