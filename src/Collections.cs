@@ -65,9 +65,9 @@ public class Collections : SpadesUnityLogicAdvanced
                         {
                             // ItemId is read as "collectionIndex_itemIndex"; int.Parse throws if
                             // either part is missing or not a number.
-                            int questionId = int.Parse(((CollectionsMail)model).ItemId.Split('_')[0]);
-                            int questionMemberId = int.Parse(((CollectionsMail)model).ItemId.Split('_')[1]);
-                            int itemCount = ((ItemCollectionsWidget)Controller.selfPlayer.Widgets[WidgetTypes.ITEM_COLLECTIONS]).collections[questionId].items[questionMemberId].count;
+                            int collectionIndex = int.Parse(((CollectionsMail)model).ItemId.Split('_')[0]);
+                            int itemIndex = int.Parse(((CollectionsMail)model).ItemId.Split('_')[1]);
+                            int itemCount = ((ItemCollectionsWidget)Controller.selfPlayer.Widgets[WidgetTypes.ITEM_COLLECTIONS]).collections[collectionIndex].items[itemIndex].count;
                             
                             // A send is offered only when more than one copy is owned, so the
                             // player always keeps one.

@@ -164,11 +164,11 @@ public class Discard : SpadesUnityLogicAdvanced
 	{
 		Controller.discardPile.Add(cardId);
 		// Player 2 maps to slot 0 in Controller.players; player 1 keeps index 1.
-		int num = playerId == 2 ? 0 : playerId;
+		int playerIndex = playerId == 2 ? 0 : playerId;
 		Controller.DoGlobalEvent(this, "on_set_discard_count", Controller.discardPile.Count);
 		// An online opponent's card identities are not held locally, so one placeholder card is
 		// removed from the front instead of by id.
-		if (Controller.game.gameType == GameTypes.ONLINE && Controller.players[num].PlayerType == PlayerTypes.ONLINE) {
+		if (Controller.game.gameType == GameTypes.ONLINE && Controller.players[playerIndex].PlayerType == PlayerTypes.ONLINE) {
 			Debug.Log(Controller.logicContainers[playerId].HandCards);
 			Debug.Log(Controller.logicContainers[playerId].HandCards.Count);
 			Controller.hands[playerId].RemoveAt(0);

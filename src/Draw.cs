@@ -102,8 +102,8 @@ public class Draw : SpadesUnityLogicAdvanced {
         if (Controller.turnLogicContainer.drawTarget == TurnLogicContainer.DrawTargetEnum.DISCARD) {
             Controller.DoGlobalEvent(this, "on_set_discard_button", false); Controller.DoGlobalEvent(this, "on_set_stock_button", false); Controller.DoGlobalEvent(this, "on_set_layout_anim", -1);
             Controller.drawResponseQueue.Enqueue(new DrawResponse { cardId = string.Empty, playerId = 2 });
-            PlayerDrawRequestCmd drawStockCmd2 = new PlayerDrawRequestCmd(Controller, string.Empty);
-            Controller.requestCmdCollection.Add(new object[] { drawStockCmd2 }); Controller.photonRequestQueue.Enqueue(drawStockCmd2);
+            PlayerDrawRequestCmd drawKnockCmd = new PlayerDrawRequestCmd(Controller, string.Empty);
+            Controller.requestCmdCollection.Add(new object[] { drawKnockCmd }); Controller.photonRequestQueue.Enqueue(drawKnockCmd);
         }
         break;
       default: break;

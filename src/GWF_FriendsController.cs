@@ -89,9 +89,9 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
 		// currentCount indexes both lists, so friends must hold exactly currentCount views when
 		// the loop starts; Hide, which Show calls first, empties it. One view is added per frame.
 		while (this.currentCount < this.models.Count) {
-			GameObject newRoom = Instantiate (this.friendPrefab);
-			newRoom.transform.SetParent (this.content, false);
-			this.friends.Add (newRoom.GetComponent<GWF_FriendView>());
+			GameObject newFriend = Instantiate (this.friendPrefab);
+			newFriend.transform.SetParent (this.content, false);
+			this.friends.Add (newFriend.GetComponent<GWF_FriendView>());
 
 			this.friends [this.currentCount].Init (this.models [this.currentCount]);
 			this.friends [this.currentCount].OnClick += this.HandleOnClick;

@@ -182,14 +182,14 @@ public class Knocking : ru.evrevex.spades.SpadesUnityLogicAdvanced
         SaveStatistics(result);
 
         string[] playersNames = {Controller.players[0].Name, Controller.players[1].Name};
-        int[] levelOne;
+        int[] playersLevels;
         if(Controller.game.gameType == GameTypes.SINGLE){
             // Single games pass four -1 levels, while online games pass two real levels. The
             // scoreboard receives arrays of different lengths.
-            levelOne = new int[]{-1, -1, -1, -1};
+            playersLevels = new int[]{-1, -1, -1, -1};
         }
         else{
-            levelOne = new int[]{
+            playersLevels = new int[]{
                 ((LevelWidget)Controller.players[0].Widgets[WidgetTypes.LEVEL]).Level,
                 ((LevelWidget)Controller.players[1].Widgets[WidgetTypes.LEVEL]).Level
             };
@@ -200,7 +200,7 @@ public class Knocking : ru.evrevex.spades.SpadesUnityLogicAdvanced
             winner = Controller.game.player1_score > Controller.game.player2_score ? 1 : 2;
         }
 
-        ParentAdvanced.DoGlobalEvent(this, "on_show_scoreboard", result,  winner, playersNames, levelOne);
+        ParentAdvanced.DoGlobalEvent(this, "on_show_scoreboard", result,  winner, playersNames, playersLevels);
     }
 
     /// <summary>

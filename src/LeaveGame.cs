@@ -20,13 +20,13 @@ public class LeaveGame : ru.evrevex.spades.SpadesUnityLogicAdvanced
 
         ParentAdvanced.DoGlobalEvent(this, "on_hide_gifts");
 
-		string articleName = string.Empty;
+		string reason = string.Empty;
 		if (args.Length > 0)
-			articleName = (string)args[0];
+			reason = (string)args[0];
 
         // "not_press_ready" only shows a message and stays in the game. Every other case tears the
         // table down.
-        if (articleName == "not_press_ready")
+        if (reason == "not_press_ready")
         {
             ParentAdvanced.DoGlobalEvent(this, "on_show_system_message_panel", "not_press_ready", "system_message_header_5", "system_message_text_5");
         }
