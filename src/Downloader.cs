@@ -12,9 +12,7 @@ public class Downloader : MonoBehaviour
 
     private IEnumerator _download(DownloadRequest d)
     {
-        string request = d.url;
-
-        WWW www = new WWW(Uri.EscapeUriString(request));
+        WWW www = new WWW(Uri.EscapeUriString(d.url));
 
         yield return www;
 

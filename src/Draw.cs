@@ -190,7 +190,7 @@ public class Draw : SpadesUnityLogicAdvanced {
     Controller.logicContainers[playerId].HandCards.Add(new Card(cardId));
     // Deadwood is tracked only for the local player, seat 2.
     if (playerId == 2) {
-      Card card = new Card(cardId); Controller.round.playerDeadwood += card.Point;
+      Controller.round.playerDeadwood += new Card(cardId).Point;
       Controller.DoGlobalEvent(this, "on_set_player_deadwood", Controller.round.playerDeadwood.ToString()); 
     }
     if (!Controller.turnLogicContainer.isStockCard) {

@@ -150,8 +150,7 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
 		// Each Text's GameObject name is its TextManager key.
 		foreach (Text txt in this.textObjects) {
 			if (txt != null) {
-				string n = txt.name;
-				txt.text = TextManager.GetString (n);
+				txt.text = TextManager.GetString (txt.name);
 			}
 		}
 	}

@@ -87,8 +87,7 @@ public class GWF_TableController : AssignerBase, IAssigner
 	{
 		foreach (Text txt in this.textObjects) {
 			if (txt != null) {
-				string n = txt.name;
-				txt.text = TextManager.GetString (n);
+				txt.text = TextManager.GetString (txt.name);
 			}
 		}
 	}

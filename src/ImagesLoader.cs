@@ -22,14 +22,12 @@ public class ImagesLoader : AssignerBase, IAssigner
     /// </summary>
     public void GetAvatar(string url, Image image)
     {
-        Sprite spr = null;
         imageService.DownloadOrLoadTexture(url, delegate(Texture2D texture)
         {
             if (texture != null && image != null)
             {
                 Rect rect = new Rect(0, 0, texture.width, texture.height);
-                spr = Sprite.Create(texture, rect, new Vector2(.5f, .5f));
-                image.sprite = spr;
+                image.sprite = Sprite.Create(texture, rect, new Vector2(.5f, .5f));
             }
         });
     }
