@@ -96,7 +96,7 @@ public class GameMainLogic : MonoBehaviour {
 		Controller.OnUpdate( Time.deltaTime );
 
 		// The public state field holds the class name of the active logic, refreshed every frame.
-		state = ((ILogicController)Controller).Active.GetType().Name;
+		state = Controller.Active.GetType().Name;
 	}
 
 	void OnGlobalEventDebug( object sender, LogicEventArgs args){
