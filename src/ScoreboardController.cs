@@ -250,39 +250,39 @@ public class ScoreboardController : GameComponentBase, IGameComponent
 	private void SetPlayers(Sprite[] _avatars, string[] _names, int[] _levels)
 	{
 		// An ID of -1 is treated as player 2.
-		int num = (PhotonNetwork.player.ID == -1) ? 2 : PhotonNetwork.player.ID;
-		string[] array = new string[]
+		int playerId = (PhotonNetwork.player.ID == -1) ? 2 : PhotonNetwork.player.ID;
+		string[] playerNames = new string[]
 		{
-			_names[MainSettings.NewIndexTranslator(1, num)],
-			_names[MainSettings.NewIndexTranslator(2, num)]
+			_names[MainSettings.NewIndexTranslator(1, playerId)],
+			_names[MainSettings.NewIndexTranslator(2, playerId)]
 		};
-		int[] array2 = new int[]
+		int[] playerLevels = new int[]
 		{
-			_levels[MainSettings.NewIndexTranslator(1, num)],
-			_levels[MainSettings.NewIndexTranslator(2, num)]
+			_levels[MainSettings.NewIndexTranslator(1, playerId)],
+			_levels[MainSettings.NewIndexTranslator(2, playerId)]
 		};
-		Sprite[] array3 = new Sprite[]
+		Sprite[] playerAvatars = new Sprite[]
 		{
-			_avatars[MainSettings.NewIndexTranslator(0, num)],
-			_avatars[MainSettings.NewIndexTranslator(1, num)]
+			_avatars[MainSettings.NewIndexTranslator(0, playerId)],
+			_avatars[MainSettings.NewIndexTranslator(1, playerId)]
 		};
-		switch (num)
+		switch (playerId)
 		{
 		case 1:
-			this.names[0].text = array[1];
-			this.SetLevel(0, array2[1]);
-			this.avatars[0].sprite = this.SetAvatar(array3, 1);
-			this.names[1].text = array[0];
-			this.SetLevel(1, array2[0]);
-			this.avatars[1].sprite = this.SetAvatar(array3, 0);
+			this.names[0].text = playerNames[1];
+			this.SetLevel(0, playerLevels[1]);
+			this.avatars[0].sprite = this.SetAvatar(playerAvatars, 1);
+			this.names[1].text = playerNames[0];
+			this.SetLevel(1, playerLevels[0]);
+			this.avatars[1].sprite = this.SetAvatar(playerAvatars, 0);
 			return;
 		case 2:
-			this.names[0].text = array[0];
-			this.SetLevel(0, array2[0]);
-			this.avatars[0].sprite = this.SetAvatar(array3, 0);
-			this.names[1].text = array[1];
-			this.SetLevel(1, array2[1]);
-			this.avatars[1].sprite = this.SetAvatar(array3, 1);
+			this.names[0].text = playerNames[0];
+			this.SetLevel(0, playerLevels[0]);
+			this.avatars[0].sprite = this.SetAvatar(playerAvatars, 0);
+			this.names[1].text = playerNames[1];
+			this.SetLevel(1, playerLevels[1]);
+			this.avatars[1].sprite = this.SetAvatar(playerAvatars, 1);
 			return;
 		default:
 			return;
