@@ -94,40 +94,38 @@ public class ScoreboardController : GameComponentBase, IGameComponent
 
 	private void HandleOnTransitionEnd(object[] args)
 	{
-		string text = (string)args[0];
-		switch (text)
+		switch ((string)args[0])
 		{
 		case "deadwood1_first":
 			deadwoodCountView[0].Hide();
 			// The difference is shown as the value moving on, e.g. deadwood 12 and 30 shows 30 -
 			// 12 = 18 flying to the opponent's score.
 			deadwoodCountView[1].Show(knockResponse.player2_deadwood_count - knockResponse.player1_deadwood_count);
-			deadwoodCountView[1].DoSecondMove(((Component)points[0]).GetComponent<RectTransform>().position);
+			deadwoodCountView[1].DoSecondMove(points[0].GetComponent<RectTransform>().position);
 			break;
 		case "deadwood2_first":
 			deadwoodCountView[1].Hide();
 			deadwoodCountView[0].Show(knockResponse.player1_deadwood_count - knockResponse.player2_deadwood_count);
-			deadwoodCountView[0].DoSecondMove(((Component)points[1]).GetComponent<RectTransform>().position);
+			deadwoodCountView[0].DoSecondMove(points[1].GetComponent<RectTransform>().position);
 			break;
 		case "deadwood1_second":
 			deadwoodCountView[0].Hide();
 			// Gin and undercut add 25 bonus points, so the shown score holds them back until
 			// extraPointsView delivers them; e.g. a final 80 after gin shows 55 first.
 			points[1].text = (knockResponse.player2_game_score - ((knockResponse.knock_type == "gin" || knockResponse.knock_type == "undercut") ? 25 : 0)).ToString();
-			extraPointsView.Show(knockResponse.knock_type, ((Component)points[1]).GetComponent<RectTransform>().position);
+			extraPointsView.Show(knockResponse.knock_type, points[1].GetComponent<RectTransform>().position);
 			break;
 		case "deadwood2_second":
 			deadwoodCountView[1].Hide();
 			points[0].text = (knockResponse.player1_game_score - ((knockResponse.knock_type == "gin" || knockResponse.knock_type == "undercut") ? 25 : 0)).ToString();
-			extraPointsView.Show(knockResponse.knock_type, ((Component)points[0]).GetComponent<RectTransform>().position);
+			extraPointsView.Show(knockResponse.knock_type, points[0].GetComponent<RectTransform>().position);
 			break;
 		}
 	}
 
 	private void HandleShowEnd(object[] args)
 	{
-		string text = (string)args[0];
-		switch (text)
+		switch ((string)args[0])
 		{
 		case "hand1":
 			// If player 1 knocked, player 2's hand is shown next; once both hands are up, the
