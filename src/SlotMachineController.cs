@@ -342,9 +342,9 @@ public class SlotMachineController : GameComponentBase, IGameComponent
 		{
 			return _symbols;
 		}
-		string text = this.dict[dictKey][UnityEngine.Random.Range(0, 3)];
-		_symbols[_symbols.Count - 2] = text;
-		startSpecSymbol = text;
+		string symbol = this.dict[dictKey][UnityEngine.Random.Range(0, 3)];
+		_symbols[_symbols.Count - 2] = symbol;
+		startSpecSymbol = symbol;
 		return _symbols;
 	}
 
@@ -352,33 +352,33 @@ public class SlotMachineController : GameComponentBase, IGameComponent
 	{
 		// Counts up in ten steps of a tenth of the win, e.g. 200 with multiplier 3: target +600 in
 		// steps of 60.
-		int tw = this.totalWinCoins + this.currentWinCoins * this.multiple;
-		int count = 0;
+		int targetWin = this.totalWinCoins + this.currentWinCoins * this.multiple;
+		int step = 0;
 		switch (this.currentWinCoins)
 		{
 		case 100:
-			count = 10 * this.multiple;
+			step = 10 * this.multiple;
 			break;
 		case 200:
-			count = 20 * this.multiple;
+			step = 20 * this.multiple;
 			break;
 		case 500:
-			count = 50 * this.multiple;
+			step = 50 * this.multiple;
 			break;
 		case 1000:
-			count = 100 * this.multiple;
+			step = 100 * this.multiple;
 			break;
 		}
-		base.StartCoroutine(this.Recalculate(tw, count));
+		base.StartCoroutine(this.Recalculate(targetWin, step));
 	}
 
-	private IEnumerator Recalculate(int tw, int count)
+	private IEnumerator Recalculate(int targetWin, int step)
 	{
 		// A win outside the four known amounts gives a step of 0, and this loop never ends.
-		while (tw > this.totalWinCoins)
+		while (targetWin > this.totalWinCoins)
 		{
 			yield return new WaitForSeconds(0.05f);
-			this.totalWinCoins += count;
+			this.totalWinCoins += step;
 			this.totalWinText.text = "$" + this.totalWinCoins;
 		}
 		yield break;
