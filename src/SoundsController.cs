@@ -18,18 +18,16 @@ public class SoundsController : AssignerBase, IAssigner
 	/// </summary>
 	protected override void HandleOnGlobalEvent(object sender, LogicEventArgs args)
 	{
-		string eventName = args.EventName;
-		string text = eventName;
-		if (text != "_on_refresh_mute")
+		if (args.EventName != "_on_refresh_mute")
 		{
 			return;
 		}
-		string a = (string)args.Args[0];
-		if (a != null)
+		string target = (string)args.Args[0];
+		if (target != null)
 		{
-			if (!(a == "sound"))
+			if (!(target == "sound"))
 			{
-				if (!(a == "music"))
+				if (!(target == "music"))
 				{
 					return;
 				}
@@ -42,12 +40,12 @@ public class SoundsController : AssignerBase, IAssigner
 		}
 	}
 
-	private void SetMute(AudioSource[] s, bool isMute)
+	private void SetMute(AudioSource[] s, bool isOn)
 	{
 		for (int i = 0; i < s.Length; i++)
 		{
-			// The flag is inverted: true unmutes the sources, false mutes them.
-			s[i].mute = !isMute;
+			// True unmutes the sources, false mutes them.
+			s[i].mute = !isOn;
 		}
 	}
 }
