@@ -36,58 +36,58 @@ public class OnlinePlayer : Player
     /// </summary>
     public override void Refresh(params object[] args)
 	{
-		Hashtable h = (Hashtable)args[0];
-		List<string> l = (List<string>)args[1];
+		Hashtable profileProperties = (Hashtable)args[0];
+		List<string> changes = (List<string>)args[1];
 
 
-		foreach (string key in l)
+		foreach (string key in changes)
 		{
 			switch (key)
 			{
 				// The add-friend widget is shown only if this id is not already in friendsInfo.
 				case "id":
 					ru.evrevex.spades.MainGameController mainGameController = (ru.evrevex.spades.MainGameController)args[2];
-					bool toShow = false;
+					bool isFriend = false;
 					for (int i = 0; i < mainGameController.friendsInfo.Count; i++)
 					{
-						if (mainGameController.friendsInfo[i].id == (int)h["id"])
+						if (mainGameController.friendsInfo[i].id == (int)profileProperties["id"])
 						{
-							toShow = true;
+							isFriend = true;
 							break;
 						}
 					}
 
-					Widgets[ru.evrevex.spades.models.WidgetTypes.ADD_FRIEND].Do("refresh", !toShow);
+					Widgets[ru.evrevex.spades.models.WidgetTypes.ADD_FRIEND].Do("refresh", !isFriend);
 					break;
 				case "username":
-					Name = (string)h["username"];
+					Name = (string)profileProperties["username"];
 					break;
 				case "balance1":
-					Widgets[ru.evrevex.spades.models.WidgetTypes.BALANCE_COINS].Do("refresh", (int)h["balance1"]);
+					Widgets[ru.evrevex.spades.models.WidgetTypes.BALANCE_COINS].Do("refresh", (int)profileProperties["balance1"]);
 					break;
 				case "balance2":
-					Widgets[ru.evrevex.spades.models.WidgetTypes.BALANCE_DIAMONDS].Do("refresh", (int)h["balance2"]);
+					Widgets[ru.evrevex.spades.models.WidgetTypes.BALANCE_DIAMONDS].Do("refresh", (int)profileProperties["balance2"]);
 					break;
 				case "stats":
-					Widgets[ru.evrevex.spades.models.WidgetTypes.STATISTICS_ONLINE].Do("refresh_online", (Hashtable)h["stats"]);
+					Widgets[ru.evrevex.spades.models.WidgetTypes.STATISTICS_ONLINE].Do("refresh_online", (Hashtable)profileProperties["stats"]);
 					break;
 				case "exp":
-					Widgets[ru.evrevex.spades.models.WidgetTypes.LEVEL].Do("refresh", (int)h["exp"]);
+					Widgets[ru.evrevex.spades.models.WidgetTypes.LEVEL].Do("refresh", (int)profileProperties["exp"]);
 					break;
 				// Rings must be refreshed before TOP_RING is read from REWARD_RINGS; cups are
 				// refreshed only here and not in OfflinePlayer.
 				case "rewards":
-					Widgets[ru.evrevex.spades.models.WidgetTypes.REWARD_RINGS].Do("refresh", (Hashtable)((Hashtable)h["rewards"])["rings"]);
-					Widgets[ru.evrevex.spades.models.WidgetTypes.REWARD_CUPS].Do("refresh", (Hashtable)((Hashtable)h["rewards"])["cups"]);
+					Widgets[ru.evrevex.spades.models.WidgetTypes.REWARD_RINGS].Do("refresh", (Hashtable)((Hashtable)profileProperties["rewards"])["rings"]);
+					Widgets[ru.evrevex.spades.models.WidgetTypes.REWARD_CUPS].Do("refresh", (Hashtable)((Hashtable)profileProperties["rewards"])["cups"]);
 					Widgets[ru.evrevex.spades.models.WidgetTypes.TOP_RING].Do("refresh", ((RewardsWidget)Widgets[ru.evrevex.spades.models.WidgetTypes.REWARD_RINGS]).TopRewardName);
 					break;
 				// The values must already be Hashtable arrays here, since they are cast and not
 				// parsed as in OfflinePlayer.
 				case "gifts":
-					Widgets[ru.evrevex.spades.models.WidgetTypes.MY_GIFTS].Do("refresh", (Hashtable[])h["gifts"]);
+					Widgets[ru.evrevex.spades.models.WidgetTypes.MY_GIFTS].Do("refresh", (Hashtable[])profileProperties["gifts"]);
 					break;
 				case "collectionItems":
-					Widgets[ru.evrevex.spades.models.WidgetTypes.ITEM_COLLECTIONS].Do("refresh", (Hashtable[])h["collectionItems"]);
+					Widgets[ru.evrevex.spades.models.WidgetTypes.ITEM_COLLECTIONS].Do("refresh", (Hashtable[])profileProperties["collectionItems"]);
 					break;
 			}
 		}
