@@ -374,30 +374,30 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent {
 				// Event 30 (deal): both hands are rebuilt locally as placeholders from a fresh
 				// deck (10 cards each), and only hand 2 is replaced with the real cards from
 				// data[0].
-				List<string> tempDeck1 = DeckFactory.CreateOnlineStringDeck();
-				Dictionary<int, List<string>> hands1 = new Dictionary<int, List<string>>();
+				List<string> deck = DeckFactory.CreateOnlineStringDeck();
+				Dictionary<int, List<string>> hands = new Dictionary<int, List<string>>();
 				for (int i = 1; i <= 2; i++) {
-					hands1[i] = tempDeck1.Take(10).ToList<string>();
-					foreach (string ccc in hands1[i]) {
-						tempDeck1.Remove(ccc);
+					hands[i] = deck.Take(10).ToList<string>();
+					foreach (string card in hands[i]) {
+						deck.Remove(card);
 					}
 				}
-				for (int i = 0; i < hands1[2].Count; i++) {
+				for (int i = 0; i < hands[2].Count; i++) {
 					// Copies only as many cards as hand 2 has (10); data[0] must have at least 10
 					// entries.
-					hands1[2][i] = ((string[])data[0])[i];
+					hands[2][i] = ((string[])data[0])[i];
 				}
-				List<string> discard1 = ((string[])data[2]).ToList<string>();
+				List<string> discard = ((string[])data[2]).ToList<string>();
 				// Removes the top card of the remaining stock; the face-up discard comes from
 				// data[2] instead.
-				tempDeck1.RemoveAt(0);
+				deck.RemoveAt(0);
 				mgc.game.leader = MainSettings.IndexTranslator((int)data[1], PhotonNetwork.player.ID);
 				mgc.game.isStarted = true;
 				Debug.LogError("30 command");
 				mgc.dealResponseQueue.Enqueue(new DealResponse {
-					deck = tempDeck1,
-					hands = hands1,
-					discard = discard1
+					deck = deck,
+					hands = hands,
+					discard = discard
 				});
 				mgc.photonResponseQueue.Enqueue(new PhotonResponse() { nameEvent = "started_game", content = new object[] { true } });
 				break;
