@@ -565,19 +565,19 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent {
 				content = new Hashtable();
 				// Game moves go out as event 10 with the move code at key 0 and the details at key
 				// 1, the shape OnEventCallHandler reads back.
-				content.Add((byte)0, int.Parse(((PlayerContinueRequestCmd)request).Cmd));
+				content.Add((byte)0, int.Parse(request.Cmd));
 				content.Add((byte)1, ((PlayerContinueRequestCmd)request).ToHashtable());
 				PhotonNetwork.RaiseEvent(10, content, true, null);
 				break;
 			case "11":
 				content = new Hashtable();
-				content.Add((byte)0, int.Parse(((PlayerDrawRequestCmd)request).Cmd));
+				content.Add((byte)0, int.Parse(request.Cmd));
 				content.Add((byte)1, ((PlayerDrawRequestCmd)request).ToHashtable());
 				PhotonNetwork.RaiseEvent(10, content, true, null);
 				break;
 			case "12":
 				content = new Hashtable();
-				content.Add((byte)0, int.Parse(((PlayerDiscardRequestCmd)request).Cmd));
+				content.Add((byte)0, int.Parse(request.Cmd));
 				content.Add((byte)1, ((PlayerDiscardRequestCmd)request).ToHashtable());
 				PhotonNetwork.RaiseEvent(10, content, true, null);
 				break;
