@@ -213,9 +213,9 @@ public class MainSettings : MonoBehaviour {
     public static List<List<Card>> ConvertMelds(string[] melds)
     {
         List<List<Card>> result = new List<List<Card>>();
-        foreach (var lst in melds)
+        foreach (var meld in melds)
         {
-            var strMeld = lst.Split(',').ToList();
+            var strMeld = meld.Split(',').ToList();
 
             result.Add(strMeld.Select(x => new Card(x)).ToList());
         }
