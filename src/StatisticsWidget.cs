@@ -130,19 +130,19 @@ public class StatisticsItem
 {
     public StatisticsItem() { }
 
-    public StatisticsItem(string t, float c, bool d) {
-        this.title = t;
-        this.count = c;
-        this.text = c.ToString();
-        this.isDisplay = d;
+    public StatisticsItem(string title, float count, bool isDisplay) {
+        this.title = title;
+        this.count = count;
+        this.text = count.ToString();
+        this.isDisplay = isDisplay;
     }
 
-    public StatisticsItem(string t, string str, bool d) {
-        this.title = t;
+    public StatisticsItem(string title, string text, bool isDisplay) {
+        this.title = title;
         // -1 marks an entry whose value lives in text rather than count.
         this.count = -1;
-        this.text = str;
-        this.isDisplay = d;
+        this.text = text;
+        this.isDisplay = isDisplay;
     }
 
     public string title { get; set; }
